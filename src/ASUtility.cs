@@ -4,6 +4,21 @@ using System;
 
 public static class ASUtility
 {
+    public static Color black = new Color(0f, 0f, 0f, 1f);
+    public static Color blackTransp = new Color(0f, 0f, 0f, 0f);
+
+    /// <summary>
+    /// A copy of prefab placed under parent (null: at the scene root).
+    /// </summary>
+    public static Transform Instantiate(Transform prefab, Transform parent)
+    {
+        return UnityEngine.Object.Instantiate(prefab, parent);
+    }
+
+    public static SystemLanguage GetApplicationSystemLanguage()
+    {
+        return Application.systemLanguage;
+    }
 
     public struct EvadePoint
     {

@@ -70,6 +70,7 @@ public class AirSafetyWorldLogger : MonoBehaviour {
 	void Awake() {
 
 		instance = this;
+		DontDestroyOnLoad(gameObject);
 		
 		started = false;
 		paused = false;
@@ -135,7 +136,7 @@ public class AirSafetyWorldLogger : MonoBehaviour {
 		
 		deviceProfileSO.AddField("FirstTimestamp", DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss"));
 		deviceProfileSO.AddField("FirstTimezone", sessionTimezone);
-		deviceProfileSO.AddField("FirstLanguage", Utility.GetApplicationSystemLanguage().ToString());
+		deviceProfileSO.AddField("FirstLanguage", ASUtility.GetApplicationSystemLanguage().ToString());
 
 		
 		deviceProfileSO.AddField("LastVersion",CurrentVersion);	

@@ -14,9 +14,9 @@ public class GameServiceButton : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// The Android icon is always used; iosIcon is never assigned here.
-		Utility.RecursiveSearch (transform, "ButtonImage").GetComponent<UnityEngine.UI.Image> ().sprite = androidIcon;
-		activePanel = Utility.RecursiveSearch (transform, "Active").gameObject;
-		deactivePanel = Utility.RecursiveSearch (transform, "Deactive").gameObject;
+		ASUtility.RecursiveSearch (transform, "ButtonImage").GetComponent<UnityEngine.UI.Image> ().sprite = androidIcon;
+		activePanel = ASUtility.RecursiveSearch (transform, "Active").gameObject;
+		deactivePanel = ASUtility.RecursiveSearch (transform, "Deactive").gameObject;
 	}
 
 	/// <summary>

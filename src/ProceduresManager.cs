@@ -68,12 +68,12 @@ public class ProceduresManager : MonoBehaviour
     {
         if (fadeTexture == null)
         {
-            fadeTexture = Utility.CreateColouredTexture(32, 32, new Color(0f, 0f, 0f, 1f));
+            fadeTexture = ASUtility.CreateColouredTexture(32, 32, new Color(0f, 0f, 0f, 1f));
         }
 
         if (alphaFade > 0.0f)
         {
-            GUI.color = Color.Lerp(Utility.blackTransp, Utility.black, Mathf.SmoothStep(0f, 1f, alphaFade));
+            GUI.color = Color.Lerp(ASUtility.blackTransp, ASUtility.black, Mathf.SmoothStep(0f, 1f, alphaFade));
             GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), fadeTexture);
         }
     }

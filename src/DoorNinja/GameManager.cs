@@ -414,7 +414,7 @@ namespace DoorNinja
             else
                 doorPrefab = prefab;
             
-            instancedDoors[lastDoor%instancedDoors.Length] = Utility.Instantiate(doorPrefab, null).GetComponent<DoorManager>();
+            instancedDoors[lastDoor%instancedDoors.Length] = ASUtility.Instantiate(doorPrefab, null).GetComponent<DoorManager>();
             instancedDoors[lastDoor%instancedDoors.Length].transform.position = Vector3.forward * lastDoor * doorDistance;
         }
 
@@ -446,7 +446,7 @@ namespace DoorNinja
 
             yield return null;
 
-            Transform instancedDoor = Utility.Instantiate(doorPrefab, null);
+            Transform instancedDoor = ASUtility.Instantiate(doorPrefab, null);
 
             instancedDoors[lastDoor%instancedDoors.Length] = instancedDoor.GetComponent<DoorManager>();
             instancedDoors[lastDoor%instancedDoors.Length].transform.position = Vector3.forward * lastDoor * doorDistance;

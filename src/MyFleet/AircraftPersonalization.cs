@@ -87,14 +87,14 @@ namespace MyFleet
 					allRendererList.Add (r);
 			}
 			fuselageRenderer = allRendererList.ToArray ();
-			stickerRenderer = Utility.RecursiveSearch(transform,"Sticker").GetComponent<Renderer>();
+			stickerRenderer = ASUtility.RecursiveSearch(transform,"Sticker").GetComponent<Renderer>();
 			
-			if(Utility.RecursiveSearch(transform,"NavLights")!=null){
-				navLightsObject=Utility.RecursiveSearch(transform,"NavLights").GetComponent<AircraftLights>();
-				spotLightsObject=Utility.RecursiveSearch(transform,"SpotLights").GetComponent<AircraftLights>();
-				beaconsObject=Utility.RecursiveSearch(transform,"Beacons").GetComponent<AircraftLights>();
-				stroboLightsObject=Utility.RecursiveSearch(transform,"StroboLights").GetComponent<AircraftLights>();
-				shadow=Utility.RecursiveSearch(transform,"Shadow").gameObject;
+			if(ASUtility.RecursiveSearch(transform,"NavLights")!=null){
+				navLightsObject=ASUtility.RecursiveSearch(transform,"NavLights").GetComponent<AircraftLights>();
+				spotLightsObject=ASUtility.RecursiveSearch(transform,"SpotLights").GetComponent<AircraftLights>();
+				beaconsObject=ASUtility.RecursiveSearch(transform,"Beacons").GetComponent<AircraftLights>();
+				stroboLightsObject=ASUtility.RecursiveSearch(transform,"StroboLights").GetComponent<AircraftLights>();
+				shadow=ASUtility.RecursiveSearch(transform,"Shadow").gameObject;
 			}
 		}
 

@@ -39,7 +39,7 @@ namespace MyFleet
             base.Awake();
             Init();
             // Scroll content is reset to the top on wake so the row starts visible.
-            Transform content = Utility.RecursiveSearch(transform, "Content");
+            Transform content = ASUtility.RecursiveSearch(transform, "Content");
             RectTransform contentRect = content.GetComponent<RectTransform>();
             Vector3 temp = contentRect.localPosition;
             temp.y = 0f;

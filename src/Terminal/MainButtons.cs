@@ -23,12 +23,9 @@ namespace Terminal
         {
             // The button unlocks once the saved count of completed lessons reaches minValues.
             bool lessonsCompleted = PlayerPrefs.GetInt("SafetyCoachCompletedLessons", 0) >= minValues;
-            if (lessonsCompleted != status)
-            {
-                status = lessonsCompleted;
-                image.sprite = !status ? deactivatedImage : activatedImage;
-                lockImage.SetActive(!status);
-            }
+            status = lessonsCompleted;
+            image.sprite = !status ? deactivatedImage : activatedImage;
+            lockImage.SetActive(!status);
         }
 
         public void OnPointerClick(PointerEventData data)

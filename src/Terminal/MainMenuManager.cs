@@ -209,6 +209,10 @@ namespace Terminal
                         CameraController.instance.SetCamera("Selection", true);
                         ShowMenu(lessonPanel);
                         break;
+                    case "SelectManufacturer":
+                        CameraController.instance.SetCamera("Airport", true);
+                        ShowMenu(manufacterPanel);
+                        break;
                     case "SelectModel_AIRBUS":
                         CameraController.instance.SetCamera("Airport", true);
                         ShowMenu(airbusMenu);
@@ -228,6 +232,9 @@ namespace Terminal
                     case "SelectMinigame":
                         CameraController.instance.SetCamera("Airport", true);
                         ShowMenu(minigamePanel);
+                        break;
+                    default:
+                        ShowMenu(startMenu);
                         break;
                 }
             }

@@ -1,0 +1,39 @@
+// The base of every test: the engine stand-in is one static world, so tests run one at a time and each starts
+// from an empty world with its own PlayerPrefs folder and the game's prefabs registered.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Host.Reset(dataPath);
+        TerminalScene.RegisterPrefabs();
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+    }
+
+    /// <summary>A scene object; see TerminalScene.Obj.</summary>
+    protected static GameObject Obj(string name, Transform parent, params Type[] components)
+    {
+        return TerminalScene.Obj(name, parent, components);
+    }
+
+    /// <summary>Presses a key for one frame.</summary>
+    protected static void Press(KeyCode key)
+    {
+        Host.Key(key);
+        Host.Frame();
+        Host.Key(key, false);
+    }
+}
