@@ -98,6 +98,7 @@ namespace UnityEngine
             var copy = new GameObject(source.name, true);
             map[source] = copy;
             copy.CopyStateFrom(source);
+            if (source.transform is RectTransform) copy.AddComponent<RectTransform>();
             Transform st = source.transform, ct = copy.transform;
             map[st] = ct;
             ct.localPosition = st.localPosition;

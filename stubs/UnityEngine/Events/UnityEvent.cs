@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine.Events: the delegates and events that buttons and sliders invoke.
+// Stand-in for UnityEngine.Events: the delegates and events that buttons and sliders invoke. A copied object
+// (Instantiate) gets its own event with the same listeners.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -7,18 +9,20 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
+    [Serializable]
     public class UnityEvent
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
+        [SerializeField] List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
+    [Serializable]
     public class UnityEvent<T0>
     {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        [SerializeField] List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }

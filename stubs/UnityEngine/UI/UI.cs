@@ -49,14 +49,14 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent { }
+        [System.Serializable] public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
+        [System.Serializable] public class SliderEvent : UnityEvent<float> { }
 
         [SerializeField] float m_Value;
         public float minValue;
@@ -80,7 +80,7 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool> { }
+        [System.Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
         [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
