@@ -22,9 +22,9 @@ namespace LaunchVest {
 
             // Wake-up objects and projectiles that no longer check have their collisions ignored
             // from then on, so they cannot score again.
-            if (!doCheck || c.gameObject.tag == "Wake Up Object") {
+            if (!doCheck || c.gameObject.tag == "Wake Up Obj") {
                 Physics.IgnoreCollision(c.collider, GetComponent<Collider>());
-            } else if (doCheck && c.gameObject.tag != "Wake Up Object") {
+            } else if (doCheck && c.gameObject.tag != "Wake Up Obj") {
 
                 // Only a passenger who is not already wearing a vest counts as a hit. Any other
                 // contact lets the object be destroyed once it is behind the camera.

@@ -383,6 +383,7 @@ namespace LaunchVest
         // Return false if there's no objects left
         public bool UpdateWakeUpObjectCount(int n)
         {
+            bool hadStock = wakeUpObjectCount + n >= 0;
             wakeUpObjectCount = Mathf.Max(0, wakeUpObjectCount + n);
             bool isFilled = false;
             if (wakeUpObjectCount < 20)
@@ -396,7 +397,7 @@ namespace LaunchVest
                 wakeUpObjectCount = Mathf.Min(wakeUpObjectCount, 20);
             }
             LaunchVestUIManager.instance.UpdateWakeUpObjectCount(wakeUpObjectCount);
-            if (wakeUpObjectCount <= 0)
+            if (!hadStock)
                 return false;
 
             if (n > 0)
@@ -405,8 +406,8 @@ namespace LaunchVest
                     LaunchVestUIManager.instance.ShowObjCountIncrement("+" + n);
                 else
                     LaunchVestUIManager.instance.ShowObjCountIncrement("MAX!");
-                // If the stock was empty before this gain, no object is in the launcher, so one is
-                // drawn now; that draw spends one of the gained objects.
+                // If the stock was empty before this gain, the launcher may be empty, so one is
+                // drawn now unless one is held; that draw spends one of the gained objects.
                 if (wakeUpObjectCount - n == 0)
                     LaunchObject.instance.InstantiateObject();
             }
@@ -447,14 +448,15 @@ namespace LaunchVest
 
         public void ManageGameOver(string message)
         {
+            // Only while playing, so a second trigger cannot log, save or start the sequence twice.
+            if(currentState != State.Game)
+                return;
+
             LogGameOver();
 
             ScoreManager.instance.SavePassengerAwakenCount();
 
-            // LogGameOver and the passenger count save run on every call, but the game-over
-            // sequence starts only while playing, so a second trigger cannot start it twice.
-            if(currentState == State.Game)
-                StartCoroutine(ManageGameOverCoroutine(string.Empty));
+            StartCoroutine(ManageGameOverCoroutine(message));
         }
 		
         IEnumerator ManageGameOverCoroutine(string message)

@@ -42,6 +42,8 @@ namespace LaunchVest
         public void Initialize()
         {
             draggingPlane.SetActive(false);
+            // A new round destroys the held object, so the launcher starts empty.
+            obj = null;
         }
 
         void Update()
@@ -82,9 +84,9 @@ namespace LaunchVest
 
         public void InstantiateObject()
         {
-            // Draws only while the stock can pay for it; at zero no object appears until
-            // UpdateWakeUpObjectCount draws one on a later gain.
-            if (GameManager.instance.UpdateWakeUpObjectCount(-1))
+            // Draws only into an empty launcher and while the stock can pay for it; at zero no
+            // object appears until UpdateWakeUpObjectCount draws one on a later gain.
+            if (obj == null && GameManager.instance.UpdateWakeUpObjectCount(-1))
             {
                 int idx = Random.Range(0, objPrefabs.Length);
                 obj = Instantiate(objPrefabs[idx], objStartTransform.position, objStartTransform.rotation) as GameObject;

@@ -80,6 +80,14 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) { properties[name] = value; }
         public Texture GetTexture(string name) { return properties.TryGetValue(name, out object v) ? (Texture)v : null; }
         public void EnableKeyword(string keyword) { properties[keyword] = true; }
+        public int renderQueue { get; set; } = 2000;
+
+        public void CopyPropertiesFromMaterial(Material source)
+        {
+            color = source.color;
+            mainTexture = source.mainTexture;
+            foreach (var p in source.properties) properties[p.Key] = p.Value;
+        }
     }
 
     public class Mesh : Object { }

@@ -11,6 +11,9 @@ namespace UnityEngine.UI
         public bool raycastTarget = true;
 
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
+
+        /// <summary>A graphic always lies on a RectTransform; one replaces a plain Transform when first asked for.</summary>
+        public RectTransform rectTransform { get { return transform as RectTransform ?? gameObject.AddComponent<RectTransform>(); } }
     }
 
     public class Text : Graphic
