@@ -53,7 +53,8 @@ namespace LuggageEscape
         public bool IncreaseErrorCount()
         {
             if (GameManager.instance.currentState != GameManager.State.Game) return false;
-            if (lifeCount < lives.Length) lifeCount++;
+            if (lifeCount >= lives.Length) return false;
+            lifeCount++;
             if (lifeCount >= lives.Length)
             {
                 return true;
@@ -64,11 +65,8 @@ namespace LuggageEscape
         public void UpdateUIOnResume()
         {
             StopAllCoroutines();
-            // Only three icons are restored here, so lives beyond the third are not re-shown on
-            // resume.
-            if(lifeCount > 0) lives[0].GetComponent<Animator>().SetTrigger("Show");
-            if(lifeCount > 1) lives[1].GetComponent<Animator>().SetTrigger("Show");
-            if(lifeCount > 2) lives[2].GetComponent<Animator>().SetTrigger("Show");
+            // Every lost life shows its cross again.
+            for (int i = 0; i < lifeCount; i++) lives[i].GetComponent<Animator>().SetTrigger("Show");
         }
 
         public void ShowErrorCross(Vector3 startPosition, RectTransform crossParent)

@@ -87,9 +87,10 @@ namespace LuggageEscape
             
             DropIt(luggage, runaway);
 
-            // update IK
+            // update IK; the thrown bag leaves its slot, so the passenger's reset cannot pool it again
             comps.ikController.hasLuggage = false;
             comps.ikController.ikActive = false;
+            comps.ikController.rightHandObj = comps.ikController.leftHandObj = comps.ikController.overHeadObj = null;
 
             // update aiController
             comps.aiController.free = true;

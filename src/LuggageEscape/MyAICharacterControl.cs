@@ -16,7 +16,7 @@ namespace LuggageEscape
         public Transform target;
 
         public float walkingSpeed;
-        public DressUp2 colorization;
+        public LE_DressUp colorization;
 
         public bool hasLuggage;
         public bool isStandingStill;

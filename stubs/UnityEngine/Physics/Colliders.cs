@@ -174,7 +174,8 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        /// <summary>As in Unity, the transform of the collider's rigidbody when it has one.</summary>
+        public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null; } }
         public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 }
