@@ -246,7 +246,7 @@ public class AirTrafficControl : MonoBehaviour
         ConditionsManager.instance.SetSkybox(earthSkybox);
         audioFX.SetActive(false);
         isWorldShowing = true;
-        InteractionManager.instance.isWorldShowing = true;
+        MyFleet.InteractionManager.instance.isWorldShowing = true;
         TouchRotateCamera.instance.zoomLallero = 0;
 
     }
@@ -275,7 +275,7 @@ public class AirTrafficControl : MonoBehaviour
         ConditionsManager.instance.RevertSkybox();
         audioFX.SetActive(true);
         isWorldShowing = false;
-        InteractionManager.instance.isWorldShowing = false;
+        MyFleet.InteractionManager.instance.isWorldShowing = false;
 
     }
 

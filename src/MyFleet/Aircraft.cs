@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using DevionGames.UIWidgets;
 using TrailsFX;
-using AircraftDefinitions;
+using static MyFleet.AircraftDefinitions;
 
 namespace MyFleet
 {
@@ -26,7 +26,7 @@ namespace MyFleet
             get {
                 if (aircraftDefinition == null)
                 {
-                    aircraftDefinition = AircraftDefinitions.AircraftDefinitions.instance.GetAircraftDefinitionById(id);
+                    aircraftDefinition = AircraftDefinitions.instance.GetAircraftDefinitionById(id);
                 }
                 return aircraftDefinition;
             }

@@ -299,8 +299,8 @@ namespace MyFleet
 				// which is shorter when the animation was skipped.
 				this.targetAircraft.SendToFlight(null, true);
 
-				if (NorsaLioLogger.instance)
-					NorsaLioLogger.instance.SaveMyFleetFlightEvent(this.targetAircraft.AircraftDefinition.fullName,
+				if (AirSafetyWorldLogger.instance)
+					AirSafetyWorldLogger.instance.SaveMyFleetFlightEvent(this.targetAircraft.AircraftDefinition.fullName,
 																		this.targetAircraft.Flight.destination,
 																		true,
 																		this.timer);
@@ -318,8 +318,8 @@ namespace MyFleet
 
 				this.targetAircraft.ReturnFromFlight();
 
-				if (NorsaLioLogger.instance)
-					NorsaLioLogger.instance.SaveMyFleetFlightEvent(this.targetAircraft.AircraftDefinition.fullName,
+				if (AirSafetyWorldLogger.instance)
+					AirSafetyWorldLogger.instance.SaveMyFleetFlightEvent(this.targetAircraft.AircraftDefinition.fullName,
 																		this.targetAircraft.Flight.destination,
 																		false,
 																		this.timer);

@@ -297,12 +297,7 @@ namespace MyFleet
 		}
 
 		public AircraftLivery GetLivery(){
-			string aircraftName=name;
-			// Strips the 7-character "(Clone)" suffix so clones read the prefab's key, e.g.
-			// "A320(Clone)" reads "A320_Mat". Saving uses the full name.
-			if(name.Contains("(Clone)"))
-				aircraftName=aircraftName.Substring(0,aircraftName.Length-7);
-			string defaultData=PlayerPrefs.GetString(aircraftName+"_Mat",string.Empty);
+			string defaultData=PlayerPrefs.GetString(name+"_Mat",string.Empty);
 			AircraftLivery livery=null;
 			if(defaultData!=string.Empty)
 				livery=(AircraftLivery)JsonUtility.FromJson(defaultData,typeof(AircraftLivery));

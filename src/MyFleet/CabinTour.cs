@@ -40,7 +40,7 @@ namespace MyFleet
 		public IEnumerator Init () {
 			CameraController.instance.SetCamera("Default",true);
 
-			CameraPathPlayer.instance.target=CameraController.instance.GetCamPlace("Default");
+			CameraPathPlayer.instance.target=CameraController.instance.GetCamPlace("Default").transform;
 			yield return new WaitForSeconds (0.5f);
 			yield return new WaitForSeconds (CameraPathPlayer.instance.Play () + 1.0f);
 			LoadScene ("MyFleet");

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using DevionGames.UIWidgets;
-using AircraftDefinitions;
+using static MyFleet.AircraftDefinitions;
 
 namespace MyFleet
 {

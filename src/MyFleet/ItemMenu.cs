@@ -172,7 +172,7 @@ namespace MyFleet
                 if (CoinsManager.instance)
                 {
                     // Coins are deducted only after the item is marked acquired and saved.
-                    CoinsManager.Sub(GetPrice(), itemType == ItemType.Livery ? AirSafetyWorldLogger.AcquirableItemType.livery : AirSafetyWorldLogger.AcquirableItemType.sticker, selectedButton.itemName, true);
+                    CoinsManager.Sub(GetPrice(), itemType == ItemType.Livery ? AirSafetyWorldLogger.AcquirableItemType.Livery : AirSafetyWorldLogger.AcquirableItemType.Sticker, selectedButton.itemName, true);
                 }
             }
             ClosePanel();
