@@ -230,6 +230,7 @@ public class AirTrafficControl : MonoBehaviour
                 }
 
                 toggleShowFlightButton.text = "SELECTED";
+                showState = FlightShowState.Selected;
 
                 FlightInfo.instance.ShowInfo();
             }

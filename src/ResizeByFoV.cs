@@ -26,20 +26,19 @@ public class ResizeByFoV : MonoBehaviour
         // The parent must exist, since transform.parent is dereferenced for the CanvasGroup.
         canvasGroup = transform.parent.GetComponent<CanvasGroup>();
         code = GetComponent<Text>();
+        transformLocalScale = transform.localScale;
     }
 
     void Start ()
     {
-        // The base scale and width are taken once in Start, so later changes to them are treated
-        // as the baseline no longer.
-        transformLocalScale = transform.localScale;
+        // The base width is taken once in Start, so later changes to it are treated as the
+        // baseline no longer.
         if (line)
             startLineWidth = line.widthMultiplier;
     }
 
     private void OnEnable()
     {
-        // Resize on enable can run before Start, while the base scale is still zero.
         Resize();
     }
 

@@ -121,6 +121,7 @@ namespace MyFleet
             {
                 toFlight = flight;
             }
+            flight = toFlight;
             aircraftRoot.gameObject.SetActive(false);
             interactable = false;
             ArrivalManager.instance.AddFlight(toFlight);

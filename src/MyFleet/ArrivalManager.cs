@@ -124,6 +124,7 @@ namespace MyFleet
 		/// </summary>
 		void FixedUpdate()
 		{
+			base.FixedUpdate();
 
 			this.nowTime = OnlineTimeManager.instance.now;
 

@@ -204,7 +204,7 @@ namespace MyFleet
             for (int i = 0; i < allButtons.Length; i++)
             {
                 // Duration in seconds: twice the cruise time, plus 2100, all doubled. For example,
-                // 1000 nm at 500 knots gives (7200 + 2100) * 2 = 18600 s. The cast truncates
+                // 1000 nm at 500 knots gives (14400 + 2100) * 2 = 33000 s. The cast truncates
                 // before the final doubling, so the result is always even.
                 int time = (int)(destinationList[i].distance / aircraft.maxCruiseSpeed * 3600 * 2 + 2100) * 2;
                 // The seat count maps 37..412 onto a 1..3 multiplier, clamped at both ends by
@@ -225,6 +225,7 @@ namespace MyFleet
         /// </summary>
         private void FixedUpdate()
         {
+            base.FixedUpdate();
             if (LetterSelection.instance.inInteraction)
             {
                 contentRect.localPosition = startPos + Vector3.up * offset * lettersIndex[LetterSelection.instance.letterIndex];

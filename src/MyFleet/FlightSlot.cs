@@ -48,7 +48,7 @@ namespace MyFleet
 			}
 
 			if (sticker) {
-				if (flight.StickerSprite == null || flight.livery == "") {
+				if (flight.StickerSprite == null || flight.sticker == "") {
 					sticker.gameObject.SetActive (false);
 				} 
 				else  {
@@ -65,10 +65,12 @@ namespace MyFleet
 				redeemButton.gameObject.SetActive (false);
 				timeLeftLabel.gameObject.SetActive (false);
 			}
-			else if (!activateRedeem && ArrivalManager.instance.IsArrived (flight.arrival)) {
-				activateRedeem = true;
-				redeemButton.gameObject.SetActive (true);
-				timeLeftLabel.gameObject.SetActive (false);
+			else {
+				if (!activateRedeem && ArrivalManager.instance.IsArrived (flight.arrival))
+					activateRedeem = true;
+				// Shown again once online time is back.
+				redeemButton.gameObject.SetActive (activateRedeem && !redeemed);
+				timeLeftLabel.gameObject.SetActive (!activateRedeem);
 			}
 
 			if (!activateRedeem) {

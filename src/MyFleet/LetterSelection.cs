@@ -19,7 +19,7 @@ namespace MyFleet {
             index.localPosition = min.localPosition;
         }
 
-        private void FixedUpdate()
+        private void Update()
         {
             Vector3 mousePos = Input.mousePosition;
             // A drag can only start in the bottom tenth of the screen. Once started, it follows

@@ -11,7 +11,7 @@ namespace MyFleet
 
         public MenuType menuType;
 
-        private void FixedUpdate()
+        protected void FixedUpdate()
         {
             // menuType is used as an index, so the timing array must have at least as many slots
             // as MenuType values.

@@ -44,14 +44,11 @@ namespace MyFleet
         }
 
         /// <summary>
-        /// Starts a request unless one is under way.
+        /// Asks again; an earlier request that has not answered is dropped.
         /// </summary>
         public void NtpTime()
         {
-            if (request == null)
-            {
-                request = Task.Run(() => Ask(timeServer, port));
-            }
+            request = Task.Run(() => Ask(timeServer, port));
         }
 
         static DateTime Ask(string server, int port)

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.JsonUtility: public and [SerializeField] fields to and from JSON.
+// Stand-in for UnityEngine.JsonUtility: public and [SerializeField] fields to and from JSON. A field that refers to a
+// UnityEngine.Object is written as its instance id and read back as null.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,7 +32,8 @@ namespace UnityEngine
                 return a;
             }
             var o = new JsonObject();
-            foreach (FieldInfo f in Fields(t)) o[f.Name] = ToNode(f.GetValue(value));
+            foreach (FieldInfo f in Fields(t))
+                o[f.Name] = f.GetValue(value) is Object r ? new JsonObject { ["instanceID"] = r.GetInstanceID() } : ToNode(f.GetValue(value));
             return o;
         }
 
@@ -41,7 +43,7 @@ namespace UnityEngine
 
         static object FromNode(JsonNode node, Type t)
         {
-            if (node == null) return t.IsValueType ? Activator.CreateInstance(t) : null;
+            if (node == null || typeof(Object).IsAssignableFrom(t)) return t.IsValueType ? Activator.CreateInstance(t) : null;
             if (t.IsEnum) return Enum.ToObject(t, node.GetValue<int>());
             if (t.IsPrimitive || t == typeof(string)) return node.Deserialize(t);
             if (t.IsArray)
@@ -57,7 +59,9 @@ namespace UnityEngine
                 foreach (JsonNode item in node.AsArray()) list.Add(FromNode(item, t.GetGenericArguments()[0]));
                 return list;
             }
-            object result = Activator.CreateInstance(t, true);
+            // A class without a parameterless constructor is made without running one.
+            object result = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             JsonObject o = node.AsObject();
             foreach (FieldInfo f in Fields(t))
                 if (o.TryGetPropertyValue(f.Name, out JsonNode v)) f.SetValue(result, FromNode(v, f.FieldType));
