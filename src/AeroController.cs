@@ -35,7 +35,7 @@ public class AeroController : MonoBehaviour {
 	/// </summary>
 	private Vector3 GetWorldPosAtViewportPoint(float vx, float vy) {
         Ray r = Camera.main.ViewportPointToRay(new Vector3(vx, vy, 0));
-        Plane p = new Plane(floorPlane.up, floorPlane.transform.position);
+        UnityEngine.Plane p = new UnityEngine.Plane(floorPlane.up, floorPlane.transform.position);
         float distanceToPoint;
         p.Raycast(r, out distanceToPoint);
         return r.GetPoint(distanceToPoint);

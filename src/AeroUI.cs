@@ -226,7 +226,7 @@ public class AeroUI : MonoBehaviour {
 			// evacuated".
 			passengersPercentageSavedText.text = (int)((float)(SimulationManager.simulationManagerInstance.passengers.Length - SimulationManager.simulationManagerInstance.passengersToEvacuate.Count) / SimulationManager.simulationManagerInstance.passengers.Length * 100) + "% evacuated";
 
-			if (SimulationManager.simulationManagerInstance.gameVersion == AeroLevelChoice.AeroGameVersion.EvacuationLand) {
+			if (SimulationManager.simulationManagerInstance.gameVersion == AeroLevelChoice.AeroGameVersion.Luggage) {
 				errorCountText.text = SimulationManager.simulationManagerInstance.exitLuggages + " bags missed";
 			} else {
 				errorCountText.text = SimulationManager.simulationManagerInstance.missingLifeVests + SimulationManager.simulationManagerInstance.notInflatedLifeVests + " uninflated life vests";
@@ -237,7 +237,7 @@ public class AeroUI : MonoBehaviour {
 			
 			// Errors
 			for (int i = 0; i < errorInsidePanels.Length; i++) {
-				if (SimulationManager.simulationManagerInstance.gameVersion == AeroLevelChoice.AeroGameVersion.EvacuationLand) {
+				if (SimulationManager.simulationManagerInstance.gameVersion == AeroLevelChoice.AeroGameVersion.Luggage) {
 					errorInsidePanels[i].enabled = i < SimulationManager.simulationManagerInstance.exitLuggages;
 				} else {
 					errorInsidePanels[i].enabled = i < SimulationManager.simulationManagerInstance.missingLifeVests + SimulationManager.simulationManagerInstance.notInflatedLifeVests;
@@ -407,7 +407,7 @@ public class AeroUI : MonoBehaviour {
 
 		yield return new WaitForSeconds(1.5f);
 		// Update reward texts.
-		if (SimulationManager.simulationManagerInstance.gameVersion == AeroLevelChoice.AeroGameVersion.EvacuationLand) {
+		if (SimulationManager.simulationManagerInstance.gameVersion == AeroLevelChoice.AeroGameVersion.Luggage) {
 			CoinsManager.Add(rewardToReach, AirSafetyWorldLogger.CoinSource.AirEvacLand, AeroSoundManager.instance.sfxActive);
 		} else {
 			CoinsManager.Add(rewardToReach, AirSafetyWorldLogger.CoinSource.AirEvacSea, AeroSoundManager.instance.sfxActive);
@@ -440,7 +440,7 @@ public class AeroUI : MonoBehaviour {
 		pauseButton.SetActive(false);
 		failPanel.SetActive(true);
 
-		if (SimulationManager.simulationManagerInstance.gameVersion == AeroLevelChoice.AeroGameVersion.EvacuationLand) {
+		if (SimulationManager.simulationManagerInstance.gameVersion == AeroLevelChoice.AeroGameVersion.Luggage) {
 			// A failed level still goes through the coin path with a reward of 0, tagged by game
 			// version.
 			CoinsManager.Add(0, AirSafetyWorldLogger.CoinSource.AirEvacLand, AeroSoundManager.instance.sfxActive);
@@ -554,14 +554,14 @@ public class AeroUI : MonoBehaviour {
 						// waiting. For example, 20 passengers with 3 errors and 5 still to
 						// evacuate give (20 - 8) / 20 * 100 = 60.
 						AirSafetyWorldLogger.instance.StopAeroSimLuggageSession((float)(SimulationManager.simulationManagerInstance.passengers.Length - (SimulationManager.simulationManagerInstance.exitLuggages + SimulationManager.simulationManagerInstance.missingLifeVests + SimulationManager.simulationManagerInstance.notInflatedLifeVests + SimulationManager.simulationManagerInstance.passengersToEvacuate.Count)) / SimulationManager.simulationManagerInstance.passengers.Length * 100, 
-						                                                        SimulationManager.simulationManagerInstance.exitLuggages, SimulationManager.simulationManagerInstance.maxTime - (int)SimulationManager.simulationManagerInstance.secondsElapsed, blindHanded:  0, airstairs: false,
-						                                                        slide:false, slideRaft: false, exitUsed:  0, levelCompleted: true, quit: false,
-						                                                        bgmActive: AeroSoundManager.instance.bgmActive, sfxActive: AeroSoundManager.instance.sfxActive);
+						                                                        SimulationManager.simulationManagerInstance.exitLuggages, SimulationManager.simulationManagerInstance.maxTime - (int)SimulationManager.simulationManagerInstance.secondsElapsed, 0, false,
+						                                                        false, false, 0, true, false,
+						                                                        AeroSoundManager.instance.bgmActive, AeroSoundManager.instance.sfxActive);
 					} else {
 						AirSafetyWorldLogger.instance.StopAeroSimLifeVestSession((float)(SimulationManager.simulationManagerInstance.passengers.Length - (SimulationManager.simulationManagerInstance.exitLuggages + SimulationManager.simulationManagerInstance.missingLifeVests + SimulationManager.simulationManagerInstance.notInflatedLifeVests + SimulationManager.simulationManagerInstance.passengersToEvacuate.Count)) / SimulationManager.simulationManagerInstance.passengers.Length * 100, SimulationManager.simulationManagerInstance.missingLifeVests,
-						                                                        SimulationManager.simulationManagerInstance.notInflatedLifeVests, SimulationManager.simulationManagerInstance.errorObservedFrequencies[4] - SimulationManager.simulationManagerInstance.stoppedInflatingInside, SimulationManager.simulationManagerInstance.maxTime - (int)SimulationManager.simulationManagerInstance.secondsElapsed, blindHanded:  0, airstairs: false,
-						                                                        slide:false, slideRaft: false, exitUsed:  0, levelCompleted: true, quit: false,
-						                                                        bgmActive: AeroSoundManager.instance.bgmActive, sfxActive: AeroSoundManager.instance.sfxActive);
+						                                                        SimulationManager.simulationManagerInstance.notInflatedLifeVests, SimulationManager.simulationManagerInstance.errorObservedFrequencies[4] - SimulationManager.simulationManagerInstance.stoppedInflatingInside, SimulationManager.simulationManagerInstance.maxTime - (int)SimulationManager.simulationManagerInstance.secondsElapsed, 0, false,
+						                                                        false, false, 0, true, false,
+						                                                        AeroSoundManager.instance.bgmActive, AeroSoundManager.instance.sfxActive);
 					}
 				}
 				StartCoroutine(WaitAndLoad(SimulationManager.simulationManagerInstance.chosenLevel));
@@ -633,14 +633,14 @@ public class AeroUI : MonoBehaviour {
 			AirSafetyWorldLogger.instance.ResumeSession();
 			if (SimulationManager.simulationManagerInstance.gameVersion != AeroLevelChoice.AeroGameVersion.LifeVest) {
 				AirSafetyWorldLogger.instance.StopAeroSimLuggageSession((float)(SimulationManager.simulationManagerInstance.passengers.Length - (SimulationManager.simulationManagerInstance.exitLuggages + SimulationManager.simulationManagerInstance.missingLifeVests + SimulationManager.simulationManagerInstance.notInflatedLifeVests + SimulationManager.simulationManagerInstance.passengersToEvacuate.Count)) / SimulationManager.simulationManagerInstance.passengers.Length * 100, 
-				                                                        SimulationManager.simulationManagerInstance.exitLuggages, SimulationManager.simulationManagerInstance.maxTime - (int)SimulationManager.simulationManagerInstance.secondsElapsed, blindHanded:  0, airstairs: false,
-				                                                        slide:false, slideRaft: false, exitUsed:  0, levelCompleted: false, quit: true,
-				                                                        bgmActive: AeroSoundManager.instance.bgmActive, sfxActive: AeroSoundManager.instance.sfxActive);
+				                                                        SimulationManager.simulationManagerInstance.exitLuggages, SimulationManager.simulationManagerInstance.maxTime - (int)SimulationManager.simulationManagerInstance.secondsElapsed, 0, false,
+				                                                        false, false, 0, false, true,
+				                                                        AeroSoundManager.instance.bgmActive, AeroSoundManager.instance.sfxActive);
 			} else {
 				AirSafetyWorldLogger.instance.StopAeroSimLifeVestSession((float)(SimulationManager.simulationManagerInstance.passengers.Length - (SimulationManager.simulationManagerInstance.exitLuggages + SimulationManager.simulationManagerInstance.missingLifeVests + SimulationManager.simulationManagerInstance.notInflatedLifeVests + SimulationManager.simulationManagerInstance.passengersToEvacuate.Count)) / SimulationManager.simulationManagerInstance.passengers.Length * 100, SimulationManager.simulationManagerInstance.missingLifeVests,
-				                                                        SimulationManager.simulationManagerInstance.notInflatedLifeVests, SimulationManager.simulationManagerInstance.errorObservedFrequencies[4] - SimulationManager.simulationManagerInstance.stoppedInflatingInside, SimulationManager.simulationManagerInstance.maxTime - (int)SimulationManager.simulationManagerInstance.secondsElapsed, blindHanded:  0, airstairs: false,
-				                                                        slide:false, slideRaft: false, exitUsed:  0, levelCompleted: false, quit: true,
-				                                                        bgmActive: AeroSoundManager.instance.bgmActive, sfxActive: AeroSoundManager.instance.sfxActive);
+				                                                        SimulationManager.simulationManagerInstance.notInflatedLifeVests, SimulationManager.simulationManagerInstance.errorObservedFrequencies[4] - SimulationManager.simulationManagerInstance.stoppedInflatingInside, SimulationManager.simulationManagerInstance.maxTime - (int)SimulationManager.simulationManagerInstance.secondsElapsed, 0, false,
+				                                                        false, false, 0, false, true,
+				                                                        AeroSoundManager.instance.bgmActive, AeroSoundManager.instance.sfxActive);
 			}
 		}
 		GameObject menuCanvas = GameObject.Find("MenuCanvas");

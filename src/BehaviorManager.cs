@@ -107,7 +107,7 @@ public class BehaviorManager : MonoBehaviour
 	}
 
 	public ElevaidBehavior AddElevaidBehavior(GameObject personGameObject, string behaviorName, string target,
-		BooleanConditionType booleanCondition, HealthConditionType healthCondition)
+		BooleanConditionType booleanCondition = null, HealthConditionType healthCondition = HealthConditionType.Healthy)
 	{
 		ElevaidBehavior elevaidBehavior = null;
 		// A name found in the atomic list goes through the switch; a name in the list without a

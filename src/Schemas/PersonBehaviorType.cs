@@ -1,0 +1,15 @@
+using System.Xml.Serialization;
+
+namespace Schemas
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCode("xsd", "0.0.0.0")]
+    [XmlType(Namespace = "http://tempuri.org/ComplexBehavior.xsd")]
+    public class PersonBehaviorType
+    {
+        public string Name;
+        public string Target;
+        public BooleanConditionType BooleanCondition;
+        public HealthConditionType HealthCondition;
+    }
+}

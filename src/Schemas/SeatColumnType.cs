@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+
+namespace Schemas
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCode("xsd", "0.0.0.0")]
+    [XmlType(Namespace = "http://tempuri.org/SeatMap.xsd")]
+    public enum SeatColumnType
+    {
+        A, B, C, D, E, F, G, H, J, K
+    }
+}
