@@ -15,6 +15,7 @@ namespace UnityEngine.AI
     public class NavMeshObstacle : Behaviour
     {
         public float radius = 0.5f;
+        public float height = 2f;
     }
 
     public class NavMeshAgent : Behaviour

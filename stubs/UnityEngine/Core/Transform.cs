@@ -70,6 +70,13 @@ namespace UnityEngine
             parentTransform.children.Add(this);
         }
 
+        public void SetAsFirstSibling()
+        {
+            if (parentTransform == null) return;
+            parentTransform.children.Remove(this);
+            parentTransform.children.Insert(0, this);
+        }
+
         public bool IsChildOf(Transform p)
         {
             for (Transform t = this; t != null; t = t.parentTransform)
@@ -185,6 +192,8 @@ namespace UnityEngine
         }
 
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+
+        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 
         public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
