@@ -26,9 +26,11 @@ namespace UnityEngine
         public bool applyRootMotion;
 
         public Vector3 deltaPosition { get; private set; }
+        public Quaternion deltaRotation { get; private set; } = Quaternion.identity;
+        /// <summary>The rotation with this update's root turn applied.</summary>
         public Quaternion rootRotation
         {
-            get { return transform.rotation; }
+            get { return transform.rotation * deltaRotation; }
             set { transform.rotation = value; }
         }
 
@@ -170,14 +172,15 @@ namespace UnityEngine
             s = Current;
             float move = s != null && s.speedParameter != null ? GetFloat(s.speedParameter) : 1f;
             deltaPosition = s != null ? transform.rotation * (s.velocity * move * dt) : Vector3.zero;
+            deltaRotation = Quaternion.Euler(0f, s != null && s.turnParameter != null ? GetFloat(s.turnParameter) * dt : 0f, 0f);
             bool moved = false;
             foreach (Component c in gameObject.components.ToList())
             {
-                if (!(c is MonoBehaviour m) || !m.isActiveAndEnabled) continue;
+                if (!(c is MonoBehaviour m) || !m.isActiveAndEnabled || !m.started) continue;
                 if (Messages.Has(m, "OnAnimatorMove")) { moved = true; Messages.Run(m, "OnAnimatorMove"); }
                 if (Messages.Has(m, "OnAnimatorIK")) Messages.Run(m, "OnAnimatorIK", 0);
             }
-            if (!moved && applyRootMotion) transform.position += deltaPosition;
+            if (!moved && applyRootMotion) { transform.position += deltaPosition; transform.rotation = rootRotation; }
         }
 
         internal static void StepAll()

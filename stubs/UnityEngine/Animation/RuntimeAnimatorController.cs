@@ -20,6 +20,8 @@ namespace UnityEngine
             /// <summary>Root motion in local space per second, times the speed parameter when one is named.</summary>
             public Vector3 velocity;
             public string speedParameter;
+            /// <summary>Root turn about the up axis, in degrees per second given by this float parameter.</summary>
+            public string turnParameter;
             public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
             public string shortName { get { return name.Substring(name.LastIndexOf('.') + 1); } }
         }

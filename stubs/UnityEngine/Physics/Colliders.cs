@@ -37,7 +37,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The distance along the ray to the shape, or -1 when it misses.</summary>
+        /// <summary>The distance along the ray to the shape, or -1 when it misses or starts inside it (as in Unity).</summary>
         internal virtual float Intersect(Ray ray)
         {
             LocalBox(out Vector3 c, out Vector3 s);
@@ -56,8 +56,8 @@ namespace UnityEngine
                 tmin = Mathf.Max(tmin, Mathf.Min(t1, t2));
                 tmax = Mathf.Min(tmax, Mathf.Max(t1, t2));
             }
-            if (tmax < Mathf.Max(tmin, 0f)) return -1f;
-            return Mathf.Max(tmin, 0f);
+            if (tmax < Mathf.Max(tmin, 0f) || tmin < 0f) return -1f;
+            return tmin;
         }
 
         /// <summary>The point of the shape nearest to a world point.</summary>
@@ -101,8 +101,7 @@ namespace UnityEngine
             float disc = b * b - c;
             if (disc < 0f) return -1f;
             float t = -b - Mathf.Sqrt(disc);
-            if (t < 0f) t = -b + Mathf.Sqrt(disc) >= 0f ? 0f : -1f;
-            return t;
+            return t < 0f ? -1f : t;
         }
 
         public override Vector3 ClosestPoint(Vector3 position)
