@@ -459,6 +459,7 @@ public class AeroUI : MonoBehaviour {
 		// The target is read before the current behavior is destroyed, so the replacement behavior
 		// heads for the same exit.
 		string target = lastSelectedPassenger.mainBehavior.target;
+		ElevaidBehavior tappedBehavior = lastSelectedPassenger.mainBehavior;
 
 		// Has luggage but not fastened
 		if (lastSelectedPassenger.hasLuggage) {
@@ -528,6 +529,10 @@ public class AeroUI : MonoBehaviour {
 				lastSelectedPassenger.mainBehavior.SafelyDestroy();
 			}
 			lastSelectedPassenger.mainBehavior = BehaviorManager.behaviorManagerInstance.AddElevaidBehavior(lastSelectedPassenger.gameObject,"ExitPlane",target);
+		}
+		// A passenger whose behaviour the tap replaced no longer takes scripted events.
+		if (lastSelectedPassenger.mainBehavior != tappedBehavior) {
+			lastSelectedPassenger.userSet = true;
 		}
 	}
 

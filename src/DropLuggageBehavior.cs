@@ -11,9 +11,9 @@ public class DropLuggageBehavior : ElevaidBehavior
 		completed = false;
 		myPassenger = GetComponent<Passenger> ();
 		luggage = transform.Find ("Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 R Clavicle/Bip001 R UpperArm/Bip001 R Forearm/Bip001 R Hand/LuggageHorizontal").gameObject;
-		// Removing the click component from the held bag means the clone made from it does not get
-		// one either.
-		Destroy (luggage.GetComponent<AeroLuggageClick> ());
+		// Removing the click component from the held bag at once means the clone made from it does
+		// not get one either.
+		DestroyImmediate (luggage.GetComponent<AeroLuggageClick> ());
 	}
 
 	// Update is called once per frame

@@ -604,7 +604,9 @@ public class SimulationManager : MonoBehaviour {
 				secondsElapsed += Time.deltaTime;
 			}
 			
-			if (passengersToEvacuate.Count == 0) {
+			// A level ends once: on success, or else on the first fail check that holds; reaching an
+			// error limit with the last exit is a fail.
+			if (passengersToEvacuate.Count == 0 && exitLuggages < 5 && (missingLifeVests + notInflatedLifeVests) < 5) {
 				// 250 points per second left, plus 250 per scripted error the player prevented.
 				// Luggage errors assigned minus passengers who left with luggage, and the same for
 				// vest errors. Example: 40 s left, 3 luggage errors assigned, 1 passenger left
@@ -690,8 +692,7 @@ public class SimulationManager : MonoBehaviour {
 					}
 				}
 				GameObject.Find("GameCanvas").GetComponent<AeroUI>().ShowResults(passengers.Length, exitLuggages, missingLifeVests, notInflatedLifeVests, (maxTime - (int)secondsElapsed), finalScore, time, score);
-				// Set after the results are shown so this branch runs once; the fail checks below
-				// still run this frame.
+				// Set after the results are shown so this branch runs once.
 				gameCompleted = true;
 				
 				if (gameVersion == AeroLevelChoice.AeroGameVersion.LifeVest) {
@@ -705,7 +706,7 @@ public class SimulationManager : MonoBehaviour {
 			
 			// The fail paths freeze time with timeScale 0; gameCompleted then stops further
 			// scoring.
-			if (secondsElapsed >= maxTime) {
+			else if (secondsElapsed >= maxTime) {
 				GameObject.Find("GameCanvas").GetComponent<AeroUI>().ShowFailPanel("Time's up!");
 				Time.timeScale = 0;
 				gameCompleted = true;
@@ -720,7 +721,7 @@ public class SimulationManager : MonoBehaviour {
 			}
 
 			// Five luggage exits end the level whatever the time left.
-			if (exitLuggages >= 5) {
+			else if (exitLuggages >= 5) {
 				GameObject.Find("GameCanvas").GetComponent<AeroUI>().ShowFailPanel("5 passengers exited with luggage!");
 				Time.timeScale = 0;
 				gameCompleted = true;
@@ -730,7 +731,7 @@ public class SimulationManager : MonoBehaviour {
 			}
 
 			// Missing and uninflated vests share one limit of five.
-			if ((missingLifeVests + notInflatedLifeVests) >= 5) {
+			else if ((missingLifeVests + notInflatedLifeVests) >= 5) {
 				GameObject.Find("GameCanvas").GetComponent<AeroUI>().ShowFailPanel("5 passengers exited without life vest\nor without inflating it!");
 				Time.timeScale = 0;
 				gameCompleted = true;

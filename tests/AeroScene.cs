@@ -6,11 +6,23 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class AeroScene
 {
-    public static AudioMixer mixer = new AudioMixer();
+    public static readonly AudioMixer mixer = new AudioMixer();
+    public static readonly Sprite FullStar = new Sprite();
+
+    /// <summary>Builds the evacuation game's scenes when they load.</summary>
+    public static void HostScenes()
+    {
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name.EndsWith("Menu")) BuildMenu(scene.name.Contains("Luggage") ? AeroLevelChoice.AeroGameVersion.Luggage : AeroLevelChoice.AeroGameVersion.LifeVest);
+            else if (scene.name.StartsWith("AeroSims")) BuildPlay(scene.name == "AeroSimsLuggage" ? "LandEvacuation" : "WaterEvacuation");
+        };
+    }
 
     /// <summary>The object at path under root (made when missing), with the components added.</summary>
     public static GameObject At(Transform root, string path, params Type[] components)
@@ -26,6 +38,17 @@ public static class AeroScene
         GameObject go = TerminalScene.Obj(name, null, components);
         go.SetActive(true);
         return go;
+    }
+
+    /// <summary>Enters the play scene as the menu does: the level choice first, then the scene, one frame.</summary>
+    public static SimulationManager Play(AeroLevelChoice.AeroGameVersion version, int level)
+    {
+        var choice = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("AeroLevelChoice"))).GetComponent<AeroLevelChoice>();
+        choice.gameVersion = version;
+        choice.chosenLevel = level;
+        SimulationManager sim = BuildPlay(version == AeroLevelChoice.AeroGameVersion.Luggage ? "LandEvacuation" : "WaterEvacuation");
+        Host.Frame();
+        return sim;
     }
 
     public static void RegisterPrefabs()
@@ -47,6 +70,7 @@ public static class AeroScene
         GameObject canvas = TerminalScene.Obj("MenuCanvas", null, typeof(AeroMenu));
         Sound(canvas);
         canvas.GetComponent<AeroMenu>().gameVersion = version;
+        canvas.GetComponent<AeroMenu>().fullStar = FullStar;
         Transform c = canvas.transform;
         At(c, "MainPanel/BestLabel/Value", typeof(Text));
         At(c, "LevelPanel/BestLabel/Value", typeof(Text));
@@ -123,12 +147,12 @@ public static class AeroScene
         return m;
     }
 
-    static void Exit(Transform cabin, string name, float x)
+    static void Exit(Transform cabin, string name, float x, float z = 1f)
     {
         GameObject door = At(cabin, name);
-        door.transform.position = new Vector3(x, 0f, 1f);
-        At(door.transform, "AislePlace").transform.position = new Vector3(x / 5f, 0f, 0.6f);
-        At(door.transform, "CrewPlace/CrewHandle").transform.position = new Vector3(x / 2f, 1f, 1f);
+        door.transform.position = new Vector3(x, 0f, z);
+        At(door.transform, "AislePlace").transform.position = new Vector3(x / 5f, 0f, z - 0.4f);
+        At(door.transform, "CrewPlace/CrewHandle").transform.position = new Vector3(x / 2f, 1f, z);
         GameObject slide = At(door.transform, "Slide", typeof(Animator), typeof(MeshRenderer));
         slide.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
             .AddState("Folded").AddState("SlideDeploying", 1f, "SlideFullyDeployed").AddState("SlideFullyDeployed")
@@ -171,6 +195,7 @@ public static class AeroScene
         At(cabin, "CrewR1").transform.position = new Vector3(0.8f, 0f, 0.8f);
         Exit(cabin, "L1", -1.5f);
         Exit(cabin, "R1", 1.5f);
+        Exit(cabin, "LeftOverwing1", -1.6f, -4f);
 
         Transform models = At(Root("Characters").transform, "Models").transform;
         models.position = new Vector3(0f, -100f, 0f);
@@ -207,7 +232,7 @@ public static class AeroScene
         At(ui, "LeftWarning");
         At(ui, "RightWarning");
         At(ui, "FullHalo", typeof(RectTransform));
-        canvas.GetComponent<AeroUI>().fullStar = new Sprite { name = "FullStar" };
+        canvas.GetComponent<AeroUI>().fullStar = FullStar;
         sim.SetActive(true);
         canvas.SetActive(true);
         return manager;

@@ -1,32 +1,104 @@
+// The evacuation simulation's jobs: a luggage level on land and a life-vest level on water run from the scenario to
+// the last passenger out, and the crew open the exits and direct the flow.
 using System.Linq;
+using Schemas;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 public class SimulationTests : GameTest
 {
-    readonly ITestOutputHelper output;
-    public SimulationTests(ITestOutputHelper output) { this.output = output; AeroScene.RegisterPrefabs(); }
+    public SimulationTests() { AeroScene.RegisterPrefabs(); }
 
-    static SimulationManager Play(string scenario, AeroLevelChoice.AeroGameVersion version, int level)
+    /// <summary>The leaf behaviours a person started, in order, among the given names.</summary>
+    static string[] Steps(SimulationManager sim, GameObject person, params string[] names)
     {
-        var choice = ((GameObject)Object.Instantiate(Resources.Load("AeroLevelChoice"))).GetComponent<AeroLevelChoice>();
-        choice.gameVersion = version;
-        choice.chosenLevel = level;
-        return AeroScene.BuildPlay(scenario);
+        return sim.runtimeEventQueue.Where(e => e.started && ReferenceEquals(e.subject, person) && names.Contains(e.action)).Select(e => e.action).ToArray();
+    }
+
+    static int Pref(string key) { return PlayerPrefs.GetInt(key, -1); }
+
+    [Fact]
+    public void LuggageLevelRunsToTheLastPassengerOutAndScores()
+    {
+        SimulationManager sim = AeroScene.Play(AeroLevelChoice.AeroGameVersion.Luggage, 4);
+        GameObject window = sim.passengers[4].gameObject;
+        Assert.Equal("B03", sim.passengers[4].currentSeat.gameObject.name);
+        Assert.True(Host.RunUntil(() => sim.gameCompleted, 60f));
+
+        string[] leaves = { "UnfastenSeatBelt", "StandUp", "SideStep", "StepOnAisle", "TakeLuggage", "MoveOnAisle", "Wait", "EnterFLDoor", "EvacuationCompleted" };
+        Assert.Equal(leaves, Steps(sim, window, leaves));
+        Assert.Equal(3, sim.errorObservedFrequencies[3]);
+        Assert.Equal(3, sim.exitLuggages);
+        Assert.Empty(sim.passengersToEvacuate);
+        int secondsLeft = sim.maxTime - (int)sim.secondsElapsed;
+        Assert.InRange(secondsLeft, 50, 110);
+        Assert.Equal(secondsLeft * 250, Pref("AeroSimsLuggageLevel4Score"));
+        Assert.Equal(new[] { 1, -1, 1 }, new[] { Pref("AeroSimsLuggageLevel4Star1"), Pref("AeroSimsLuggageLevel4Star2"), Pref("AeroSimsLuggageLevel4Star3") });
+        Assert.True(Object.FindObjectOfType<AeroUI>().transform.Find("ResultPanel").gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
-    public void Smoke()
+    public void LifeVestLevelCountsMissingAndUninflatedVests()
     {
-        SimulationManager sim = Play("LandEvacuation", AeroLevelChoice.AeroGameVersion.Luggage, 4);
-        for (int s = 0; s < 60 && !sim.gameCompleted; s++)
-        {
-            Host.Run(1f);
-            output.WriteLine($"t={s}  left={sim.passengersToEvacuate?.Count} " + string.Join(" | ", sim.passengers.Where(p => p).Select(p => $"{p.name.Replace("Passenger","")}:{(p.mainBehavior ? p.mainBehavior.behaviorName.Replace("ExitPlane","EP") : "-")}/{p.currentLeafBehavior?.Name} {p.transform.position} {typeof(Animator).GetField("state", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(p.GetComponent<Animator>())} seat={p.currentSeat?.gameObject.name}")));
-            if (s % 3 == 0) output.WriteLine("   crew " + string.Join(" | ", sim.crew.Where(p => p).Select(p => $"{p.name.Replace("Passenger","")}:{(p.mainBehavior ? p.mainBehavior.behaviorName.Replace("ExitPlane","EP") : "-")}/{p.currentLeafBehavior?.Name} {p.transform.position}")) + " doors " + string.Join(",", sim.doors.Select(d => d.open + "/" + d.free)) + " slides " + string.Join(",", sim.slides.Select(d => d.deployed)));
-        }
-        foreach (var e in Host.Errors.Take(10)) output.WriteLine("ERR " + e);
+        SimulationManager sim = AeroScene.Play(AeroLevelChoice.AeroGameVersion.LifeVest, 4);
+        Passenger first = sim.passengers[0];
+        GameObject late = sim.passengers[1].gameObject;
+        Assert.True(Host.RunUntil(() => first.currentLeafBehavior.Name == "InflateAndExitFLDoorOnRaft", 30f));
+        Assert.True(sim.evacuationIsOnWater);
+        Assert.True(first.hasLifeVest && !first.hasInflatedLiveVest);
+        Assert.True(Host.RunUntil(() => !first, 5f));
+        Assert.True(first.hasInflatedLiveVest);
+        Assert.True(Host.RunUntil(() => sim.gameCompleted, 60f));
+
+        string[] leaves = { "TakeAndWearLifeVest", "StepOnAisle", "InflateLifeVest", "MoveOnAisle", "ExitFLDoorOnRaft", "InflateAndExitFLDoorOnRaft" };
+        Assert.Equal(new[] { "TakeAndWearLifeVest", "StepOnAisle", "InflateLifeVest", "MoveOnAisle", "ExitFLDoorOnRaft" }, Steps(sim, late, leaves));
+        Assert.Equal(new[] { 0, 1, 0, 0, 1, 1, 0, 3 }, sim.errorObservedFrequencies);
+        Assert.Equal(1, sim.missingLifeVests);
+        Assert.Equal(1, sim.notInflatedLifeVests);
+        Assert.Equal((sim.maxTime - (int)sim.secondsElapsed) * 250, Pref("AeroSimsLifeVestLevel4Score"));
+        Assert.Equal(-1, Pref("AeroSimsLifeVestLevel4Star2"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void CrewOpenTheExitsStandBackUntilOpenThenDirectTheFlow()
+    {
+        SimulationManager sim = AeroScene.Play(AeroLevelChoice.AeroGameVersion.Luggage, 0);
+        CrewMember purser = sim.crew[0], other = sim.crew[1];
+        other.behaviorEventQueue.Clear();
+        other.SetTrackBehavior(new PersonBehaviorType { Name = "OpenOverwingExit", Target = "LeftOverwing1" });
+        Door door = sim.doors[0], hatch = GameObject.Find("LeftOverwing1").GetComponent<Door>();
+
+        Assert.True(Host.RunUntil(() => purser.currentLeafBehavior.Name == "StandBack", 5f));
+        Assert.False(door.open);
+        Assert.True(door.opening);
+        Assert.True(Host.RunUntil(() => purser.currentLeafBehavior.Name == "ManageFlowOnExit", 5f));
+        Assert.True(door.open);
+        Assert.True(Host.RunUntil(() => sim.slides[0].deployed, 3f));
+        Host.Run(1.5f);
+        Assert.Equal(door.transform.Find("CrewPlace").position, purser.transform.position);
+        Assert.True(purser.GetComponent<AudioSource>().isPlaying);
+
+        Assert.True(hatch.open);
+        Assert.Equal("ManageFlowOnExit", other.currentLeafBehavior.Name);
+        Assert.NotNull(hatch.doorModel.GetComponent<Rigidbody>());
+        Assert.True(hatch.doorModel.transform.position.y < 0f);
+    }
+
+    [Fact]
+    public void BlockingCrewHoldTheExitUntilItIsOpen()
+    {
+        SimulationManager sim = AeroScene.Play(AeroLevelChoice.AeroGameVersion.Luggage, 0);
+        CrewMember blocker = sim.crew[1];
+        blocker.behaviorEventQueue.Clear();
+        blocker.SetTrackBehavior(new PersonBehaviorType { Name = "BlockExit", Target = "L1", BooleanCondition = new AtomicBooleanConditionType { Name = AtomicBooleanConditionNameType.DoorIsOpen } });
+        Host.Run(2f);
+        Assert.True(blocker.GetComponent<Animator>().GetBool("BlockedExit"));
+        Assert.Equal(0.45f, blocker.GetComponent<CapsuleCollider>().radius);
+        Assert.True(Host.RunUntil(() => blocker.mainBehavior is IdleBehavior, 6f));
+        Assert.True(sim.doors[0].open);
+        Assert.False(blocker.GetComponent<Animator>().GetBool("BlockedExit"));
+        Assert.Equal(0.25f, blocker.GetComponent<CapsuleCollider>().radius);
     }
 }
