@@ -327,7 +327,7 @@ namespace DoorNinja
                     }
                 }
             }
-            else if(currentState == State.Game)
+            else if(currentState == State.Game || currentState == State.GameOver)
             {
                 // Forward distance gained by skipping ahead, fed in smoothly over about a second
                 // so the camera does not jump.
@@ -335,7 +335,8 @@ namespace DoorNinja
                 // acceleration goes 0 to 1 in two seconds; SmoothStep eases the timer in, so the
                 // run starts slowly rather than at full speed.
                 acceleration = acceleration + Time.deltaTime/2f;
-                timer += Time.deltaTime * Mathf.SmoothStep(0f, 1f, acceleration);
+                if(currentState == State.Game)
+                    timer += Time.deltaTime * Mathf.SmoothStep(0f, 1f, acceleration);
                 // timer / timeToMaxDifficulty reaches 1 at 90 seconds by default. The curve maps
                 // it to a 0–1 blend from minSpeed to maxSpeed; values above 1 depend on how the
                 // curve is clamped.
@@ -373,7 +374,7 @@ namespace DoorNinja
                     {
                         int bonus = ScoreManager.instance.GetThresholdScore();
                         int nDoors = actualDoor;
-                        ScoreManager.instance.ShowDoorBonus(nDoors + " DOORS!", 500);
+                        ScoreManager.instance.ShowDoorBonus(nDoors + " DOORS!", bonus);
 
                         // actualDoor - 1 is the door just opened; the assistant appears at one of
                         // its spots.

@@ -23,6 +23,9 @@ namespace DoorNinja
 
             if(timeScale >= 0)
                 Time.timeScale = timeScale;
+
+            if(bgmVolume >= 0)
+                DoorNinjaBGMManager.instance.music.volume = bgmVolume;
         }
     }
 }

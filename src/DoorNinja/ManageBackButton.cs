@@ -35,6 +35,7 @@ namespace DoorNinja
                         DoorNinjaSFXManager.instance.PlayButtonClick();
                         GameManager.instance.QuitGame(0.5f);
                         break;
+                    case GameManager.State.Info:
                     case GameManager.State.Settings:
                         DoorNinjaSFXManager.instance.PlayButtonClick();
                         GameManager.instance.ReturnToMainMenu();

@@ -68,13 +68,12 @@ namespace DoorNinja {
 
             bestScore = PlayerPrefs.GetInt("DN_bestScore", 0);
             openedDoors = PlayerPrefs.GetInt("DN_openedDoors", 0);
-
-            if (GameManager.instance.debugMode) {
-                counter_TEST.text = openedDoors.ToString();
-            }
         }
 
         void Start() {
+            if (GameManager.instance.debugMode) {
+                counter_TEST.text = openedDoors.ToString();
+            }
             plusObjTxt = plusObj.GetComponent<Text>();
 
             //  Update the best score, so we see the best score during the first Menu

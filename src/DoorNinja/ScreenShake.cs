@@ -15,6 +15,7 @@ namespace DoorNinja {
         float period = 10.0f;
 
         bool reset = false;
+        Vector3 rest;
 
         void Awake() {
             instance = this;
@@ -31,7 +32,9 @@ namespace DoorNinja {
             // Clamping to 2 stops repeated shakes from stacking into an unbounded offset.
             alpha = Mathf.Clamp(alpha, 0, 2);
             if (alpha > 0.0f) {
-                transform.localPosition = transform.position + new Vector3(
+                if (!reset)
+                    rest = transform.localPosition;
+                transform.localPosition = rest + new Vector3(
                     (Mathf.PerlinNoise(Time.time * period, 0) - 0.5f) * force,
                     (Mathf.PerlinNoise(0, Time.time * period) - 0.5f) * force,
                     (Mathf.PerlinNoise(Time.time * period, Time.time * period) - 0.5f) * force
@@ -42,6 +45,7 @@ namespace DoorNinja {
                 reset = true;
             } else {
                 if (reset) {
+                    transform.localPosition = rest;
                     reset = false;
                 }
             }
