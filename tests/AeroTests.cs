@@ -13,11 +13,7 @@ public class AeroTests : GameTest
     const AeroLevelChoice.AeroGameVersion Luggage = AeroLevelChoice.AeroGameVersion.Luggage;
     const AeroLevelChoice.AeroGameVersion LifeVest = AeroLevelChoice.AeroGameVersion.LifeVest;
 
-    public AeroTests()
-    {
-        AeroScene.RegisterPrefabs();
-        AeroScene.HostScenes();
-    }
+    public AeroTests() { AeroScene.HostScenes(); }
 
     static AeroMenu Menu(string scene)
     {
@@ -30,7 +26,13 @@ public class AeroTests : GameTest
 
     static string Text(Transform t, string path) { return t.Find(path).GetComponent<Text>().text; }
 
-    /// <summary>Presses a button of the game canvas: it becomes the selection, then ButtonClicked runs.</summary>
+    static bool On(Transform t, string path) { return t.Find(path).gameObject.activeSelf; }
+
+    static bool Star(Transform t, string path) { return t.Find(path).GetComponent<Image>().sprite == AeroScene.FullStar; }
+
+    static bool Loads(string scene) { return Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 3f); }
+
+    /// <summary>A button of the game canvas: it becomes the selection, then ButtonClicked runs.</summary>
     static void Click(string button)
     {
         EventSystem.current.SetSelectedGameObject(new GameObject(button));
@@ -55,16 +57,15 @@ public class AeroTests : GameTest
         Assert.Equal("1500", Text(menu.transform, "MainPanel/BestLabel/Value"));
         menu.PlayButtonClicked();
         Transform level0 = menu.transform.Find("LevelPanel/Button0"), level1 = menu.transform.Find("LevelPanel/Button1");
-        Assert.True(level0.Find("Star1").gameObject.activeSelf);
-        Assert.Equal(new[] { false, true }, new[] { "Star2", "Star3" }.Select(s => level0.Find(s).GetComponent<Image>().sprite == AeroScene.FullStar));
+        Assert.True(Star(level0, "Star3") && !Star(level0, "Star2") && On(level0, "Star1"));
         Assert.Equal("1000", Text(level0, "Score"));
-        Assert.True(level1.GetComponent<Button>().interactable && !level1.Find("Lock").gameObject.activeSelf);
+        Assert.True(level1.GetComponent<Button>().interactable && !On(level1, "Lock"));
         Assert.False(menu.transform.Find("LevelPanel/Button2").GetComponent<Button>().interactable);
 
         Press(KeyCode.Escape);
-        Assert.True(menu.transform.Find("MainPanel").gameObject.activeSelf);
+        Assert.True(On(menu.transform, "MainPanel"));
         Press(KeyCode.Escape);
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Terminal", 3f));
+        Assert.True(Loads("Terminal"));
     }
 
     [Fact]
@@ -73,13 +74,13 @@ public class AeroTests : GameTest
         AeroMenu menu = Menu("AeroSimsLuggageMenu");
         menu.PlayButtonClicked();
         Transform instructions = menu.transform.Find("InstructionPanel");
-        Assert.True(instructions.gameObject.activeSelf);
+        Assert.True(On(menu.transform, "InstructionPanel"));
         for (int i = 0; i < 3; i++) menu.NextButtonClicked();
-        Assert.True(instructions.Find("IPanel3").gameObject.activeSelf && !instructions.Find("IPanel2").gameObject.activeSelf);
-        Assert.True(instructions.Find("PlayButton").gameObject.activeSelf && !instructions.Find("NextButton").gameObject.activeSelf);
+        Assert.True(On(instructions, "IPanel3") && !On(instructions, "IPanel2"));
+        Assert.True(On(instructions, "PlayButton") && !On(instructions, "NextButton"));
         menu.NextButtonClicked();
         Assert.Equal(1, PlayerPrefs.GetInt("AeroSimsLuggage_InstructionsRead"));
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "AeroSimsLuggage", 3f));
+        Assert.True(Loads("AeroSimsLuggage"));
         Host.Frame();
         var choice = GameObject.Find("AeroLevelChoice(Clone)").GetComponent<AeroLevelChoice>();
         Assert.True(choice.preceededByTutorial);
@@ -92,7 +93,7 @@ public class AeroTests : GameTest
         AeroMenu menu = Menu("AeroSimsLifeVestMenu");
         EventSystem.current.SetSelectedGameObject(menu.transform.Find("LevelPanel/Button7").gameObject);
         menu.LevelButtonClicked();
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "AeroSimsLifeVest", 3f));
+        Assert.True(Loads("AeroSimsLifeVest"));
         Host.Frame();
         Assert.Equal(7, SimulationManager.simulationManagerInstance.chosenLevel);
         Assert.Equal(LifeVest, SimulationManager.simulationManagerInstance.gameVersion);
@@ -125,7 +126,7 @@ public class AeroTests : GameTest
         SimulationManager sim = AeroScene.Play(LifeVest, 4);
         Passenger p = sim.passengers[4];
         Assert.True(Host.RunUntil(() => p.mainBehavior.behaviorName == "ExitPlane_NoLifeVest" && !p.IsOnSeatBlock(), 20f));
-        p.transform.Find("Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 Head/AeroSprites/QuestionSprite").GetComponent<AeroSpriteClick>().OnPointerClick(null);
+        p.GetComponentInChildren<AeroSpriteClick>().OnPointerClick(null);
         Assert.Equal("ExitPlane", p.mainBehavior.behaviorName);
         Assert.True(Host.RunUntil(() => p.hasLifeVest, 10f));
         Assert.True(Host.RunUntil(() => sim.gameCompleted, 40f));
@@ -143,7 +144,7 @@ public class AeroTests : GameTest
         Assert.Equal(score.ToString(), Text(results, "FinalScoreText"));
         Assert.Equal((700 + score).ToString(), Text(results, "Background/BestLabel/Value"));
         Assert.Equal("3 passengers exited with luggage", Text(results, "LuggagesText"));
-        Assert.True(results.Find("Star3").GetComponent<Image>().sprite == AeroScene.FullStar && results.Find("Star2").GetComponent<Image>().sprite != AeroScene.FullStar);
+        Assert.True(Star(results, "Star3") && !Star(results, "Star2"));
         Assert.False(UI("FailPanel").gameObject.activeSelf);
 
         int reward = (int)(score / 50f / (5 / 3f + 1));
@@ -156,7 +157,7 @@ public class AeroTests : GameTest
         Host.Frame();
         Assert.Equal(5, SimulationManager.simulationManagerInstance.chosenLevel);
         Click("ExitButton");
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "AeroSimsLuggageMenu", 3f));
+        Assert.True(Loads("AeroSimsLuggageMenu"));
     }
 
     [Fact]
@@ -215,7 +216,7 @@ public class AeroTests : GameTest
         Assert.True(sim.gamePaused);
         Click("ExitButton");
         Assert.Contains("\"UserExit\":1", Analytics());
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "AeroSimsLuggageMenu", 3f));
+        Assert.True(Loads("AeroSimsLuggageMenu"));
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 public class SimulationTests : GameTest
 {
-    public SimulationTests() { AeroScene.RegisterPrefabs(); }
+    public SimulationTests() { AeroScene.HostScenes(); }
 
     /// <summary>The leaf behaviours a person started, in order, among the given names.</summary>
     static string[] Steps(SimulationManager sim, GameObject person, params string[] names)
@@ -71,8 +71,7 @@ public class SimulationTests : GameTest
         Door door = sim.doors[0], hatch = GameObject.Find("LeftOverwing1").GetComponent<Door>();
 
         Assert.True(Host.RunUntil(() => purser.currentLeafBehavior.Name == "StandBack", 5f));
-        Assert.False(door.open);
-        Assert.True(door.opening);
+        Assert.True(door.opening && !door.open);
         Assert.True(Host.RunUntil(() => purser.currentLeafBehavior.Name == "ManageFlowOnExit", 5f));
         Assert.True(door.open);
         Assert.True(Host.RunUntil(() => sim.slides[0].deployed, 3f));
