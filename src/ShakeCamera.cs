@@ -1,5 +1,5 @@
 using UnityEngine;
-using ASUtility;
+using static ASUtility;
 
 public class ShakeCamera : MonoBehaviour {
 

@@ -87,6 +87,7 @@ public class StandardProceduresManager : ProceduresManager
         if (resetWithFade)
             Fade(FadeDirection.In, fadeTime);
 
+        ConsequenceCompleted();
         yield return null;
     } // ResetWholePositionAsync
 
@@ -182,7 +183,7 @@ public class StandardProceduresManager : ProceduresManager
         demonstrator.interactionManager.SetLookMode(step);
 
         // The sentence done by the demonstrator to explain what he is going to do.
-        float sentenceLength = Say(speaker, sentenceAnimation, sentenceText, emotions);
+        float sentenceLength = Say(speaker, sentenceAnimation, sentenceText, emotions, null);
         // In debug mode the demonstration starts after 0.5 s instead of the full sentence length.
         StartCoroutine(SetTriggerDelayed(speaker, debugMode ? 0.5f : sentenceLength, "Demonstrate"));
 
@@ -247,11 +248,11 @@ public class StandardProceduresManager : ProceduresManager
     { 
         // Without a demonstration animation the agent only speaks, and the acknowledgement is
         // handled by Say.
-        if (demonstrationAnimation != string.Empty)
+        if (!string.IsNullOrEmpty(demonstrationAnimation))
         {
             demonstrator.interactionManager.SetLookMode(step);
             demonstrator.animator.SetTrigger("Explain");
-            float sentenceLength = Say(speaker, sentenceAnimation, sentenceText, emotions);
+            float sentenceLength = Say(speaker, sentenceAnimation, sentenceText, emotions, null);
             StartCoroutine(SetTriggerDelayed(speaker, sentenceLength, "Demonstrate"));
             // Deactivate actual step.
             demonstrator.interactionManager.DeactivateActualStepInteracion(sentenceLength);

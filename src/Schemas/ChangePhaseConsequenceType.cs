@@ -1,0 +1,12 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Schemas
+{
+    [Serializable()]
+    [XmlType(Namespace="http://tempuri.org/SafetyTourRuleRepository.xsd")]
+    public class ChangePhaseConsequenceType : ConsequenceType
+    {
+        public PhaseType Phase;
+    }
+}

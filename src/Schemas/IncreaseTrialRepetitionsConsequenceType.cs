@@ -1,0 +1,11 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Schemas
+{
+    [Serializable()]
+    [XmlType(Namespace="http://tempuri.org/SafetyTourRuleRepository.xsd")]
+    public class IncreaseTrialRepetitionsConsequenceType : ConsequenceType
+    {
+    }
+}

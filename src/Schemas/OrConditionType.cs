@@ -1,0 +1,13 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Schemas
+{
+    [Serializable()]
+    [XmlType(Namespace="http://tempuri.org/SafetyTourRuleRepository.xsd")]
+    public class OrConditionType : ConditionType
+    {
+        [XmlElement("Condition")]
+        public ConditionType[] Condition;
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Schemas
+{
+    [Serializable()]
+    [XmlType(Namespace="http://tempuri.org/SafetyTourRuleRepository.xsd")]
+    public class SayConsequenceType : ConsequenceType
+    {
+        public ConceptType Concept;
+
+        public StrategyType Strategy;
+    }
+}

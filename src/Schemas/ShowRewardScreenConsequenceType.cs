@@ -1,0 +1,16 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Schemas
+{
+    [Serializable()]
+    [XmlType(Namespace="http://tempuri.org/SafetyTourRuleRepository.xsd")]
+    public class ShowRewardScreenConsequenceType : ConsequenceType
+    {
+        public int Amount;
+
+        public string Motivation;
+
+        public bool WasQuickAndCorrect;
+    }
+}

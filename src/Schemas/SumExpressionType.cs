@@ -1,0 +1,14 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Schemas
+{
+    [Serializable()]
+    [XmlType(Namespace="http://tempuri.org/SafetyTourRuleRepository.xsd")]
+    public class SumExpressionType : ExpressionType
+    {
+        public ExpressionType Expression1;
+
+        public ExpressionType Expression2;
+    }
+}
