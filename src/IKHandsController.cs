@@ -24,7 +24,7 @@ public class IKHandsController : MonoBehaviour
 
     void Update()
     {
-        alpha = Mathf.MoveTowards(alpha, activate ? 1 : 0, Time.deltaTime / motionTime);
+        alpha = Mathf.Clamp01(alpha + (activate ? 1 : -1) * Time.deltaTime / motionTime);
     }
 
     void OnAnimatorIK()

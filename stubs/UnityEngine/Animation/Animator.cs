@@ -45,15 +45,21 @@ namespace UnityEngine
             }
         }
 
+        static readonly Dictionary<int, string> hashed = new Dictionary<int, string>();
+
         public static int StringToHash(string name)
         {
             unchecked
             {
                 int h = 23;
                 foreach (char c in name) h = h * 31 + c;
+                hashed[h] = name;
                 return h;
             }
         }
+
+        /// <summary>The parameter name a hash from StringToHash stands for.</summary>
+        static string Named(int id) { return hashed.TryGetValue(id, out string name) ? name : id.ToString(); }
 
         internal override void EngineAwake()
         {
@@ -75,11 +81,14 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
+        public bool GetBool(string name) { return triggers.Contains(name) || parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
         public void SetTrigger(string name) { triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
+        public bool GetBool(int id) { return GetBool(Named(id)); }
+        public void SetTrigger(int id) { SetTrigger(Named(id)); }
+        public void ResetTrigger(int id) { ResetTrigger(Named(id)); }
 
         // ---- States -----------------------------------------------------------------------
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's audio: AudioClip (name, length), AudioSource (clip, play state that ends with the clip,
-// volume, pitch, loop, PlayOneShot, PlayDelayed), AudioListener.volume and AudioMixer parameters. Nothing sounds.
+// volume, pitch, loop, PlayOneShot, PlayDelayed, Pause), AudioListener.volume, AudioSettings and AudioMixer parameters.
+// Nothing sounds.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -69,7 +70,22 @@ namespace UnityEngine
 
         public void Stop() { startedAt = -1f; }
 
-        public void Pause() { Stop(); }
+        float pausedAt = -1f;
+
+        public void Pause()
+        {
+            pausedAt = isPlaying ? time : -1f;
+            Stop();
+        }
+
+        /// <summary>Plays on from where Pause stopped.</summary>
+        public void UnPause()
+        {
+            if (pausedAt < 0f) return;
+            Play();
+            time = pausedAt;
+            pausedAt = -1f;
+        }
 
         public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
 
@@ -77,6 +93,14 @@ namespace UnityEngine
 
         /// <summary>Silence: nothing is mixed here.</summary>
         public void GetOutputData(float[] samples, int channel) { System.Array.Clear(samples, 0, samples.Length); }
+    }
+}
+
+namespace UnityEngine
+{
+    public static class AudioSettings
+    {
+        public static int outputSampleRate { get { return 48000; } }
     }
 }
 
