@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class LessonsTests : GameTest
+public class LessonsTests : GameTest, System.IDisposable
 {
     bool lessonScenes = true;
     SafetyTourMenuManager menu;
@@ -28,6 +28,13 @@ public class LessonsTests : GameTest
             else if (scene.name != "Terminal" && lessonScenes)
                 BuildLesson();
         };
+    }
+
+    /// <summary>The world is dropped without OnDestroy, so the lesson's drag listeners are dropped here.</summary>
+    public new void Dispose()
+    {
+        typeof(Move3DObject).GetField("OnChangeInteractionState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        base.Dispose();
     }
 
     static void Activate(params GameObject[] roots)
@@ -111,14 +118,26 @@ public class LessonsTests : GameTest
     /// <summary>The user does the trial's steps, each right or wrong.</summary>
     void Trial(params bool[] wrong)
     {
+        Host.Run(0.5f);
         foreach (bool w in wrong)
         {
-            Host.Run(0.5f);
             RuleEngineAI.instance.UserStartedInteraction();
             Host.Run(0.3f);
             RuleEngineAI.instance.UserCompletedInteraction(w);
+            Host.Run(w ? 2f : 0.5f);
         }
     }
+
+    /// <summary>Runs until the reward screen shows the amount, with or without the bonus.</summary>
+    void Reward(int amount, bool bonus)
+    {
+        Assert.True(Host.RunUntil(() => menu.rewardScreenMenu.IsOpen, 5f));
+        Transform reward = menu.rewardScreenMenu.transform;
+        Assert.Equal(amount.ToString(), reward.Find("Reward/RewardNum").GetComponent<Text>().text);
+        Assert.Equal(bonus, reward.Find("Bonus").gameObject.activeSelf);
+    }
+
+    bool Says(string text, float seconds = 2f) { return Host.RunUntil(() => subtitle.text == text, seconds); }
 
     [Fact]
     public void TheBuilderLoadsTheLessonAndEachDoorLessonOfTheAircraftInTurn()
@@ -154,10 +173,7 @@ public class LessonsTests : GameTest
         WaitForQuestion();
         menu.UserDecidedToTry();
         Trial(false, false, false);
-        Assert.True(Host.RunUntil(() => menu.rewardScreenMenu.IsOpen, 5f));
-        Transform reward = menu.rewardScreenMenu.transform;
-        Assert.Equal("1000", reward.Find("Reward/RewardNum").GetComponent<Text>().text);
-        Assert.True(reward.Find("Bonus").gameObject.activeSelf);
+        Reward(1000, true);
         Assert.Equal(6000, CoinsManager.Coins);
         menu.UserAcknowledgedRewardScreen();
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Terminal", 3f));
@@ -166,5 +182,87 @@ public class LessonsTests : GameTest
         Assert.True(Social.achievements.ContainsKey("ACHIEVEMENT_ID_LESSONS_5"));
         Assert.Null(GameObject.Find("AIInitialSettings"));
         Assert.False(SafetyCoachLessonSettings.instance);
+    }
+
+    [Fact]
+    public void ASlowOrWrongTrialBringsAHintTheRepeatWhyOrTryQuestionAndTheRetryRequest()
+    {
+        StartLesson("BracePosition", hintStrategy: 1f);
+        WaitForQuestion();
+        menu.UserDecidedToTry();
+        Assert.True(Host.RunUntil(() => menu.hintAnimator.GetBool("Open"), 12f));
+        Assert.True(Says("Need a hint? Press the help button."));
+        menu.UserRequestedHint();
+        Assert.True(Says("Drag the feet back until they rest flat on the floor."));
+        Trial(true);
+        Assert.Equal("Not quite. Try that step again.", subtitle.text);
+        Trial(true);
+        WaitForQuestion();
+        menu.UserAskedWhy();
+        Assert.True(Says("The brace position keeps your head and limbs safe from the impact, ready to leave at once."));
+        WaitForQuestion();
+        menu.UserDecidedToTry();
+        Trial(true, false, false, false);
+        Assert.True(Host.RunUntil(() => menu.retryOrContinueMenu.IsOpen, 5f));
+        Assert.Equal("EXIT", menu.retryOrContinueMenu.transform.Find("Continue/Text").GetComponent<Text>().text);
+        menu.UserHasTakenRetryDecision(false);
+        Reward(300, false);
+        Assert.Equal(2300, CoinsManager.Coins);
+        Assert.Equal(0, PlayerPrefs.GetInt("SafetyCoachBracePositionSuccess"));
+    }
+
+    [Fact]
+    public void ADoorSeriesGivesTheSuccessKeysAndBonusWhenEveryLessonWentWell()
+    {
+        StartLesson("DoorOperations", "Boeing 737-800");
+        WaitForQuestion();
+        menu.UserDecidedToTry();
+        Trial(false, false, false);
+        Reward(1000, false);
+        menu.UserAcknowledgedRewardScreen();
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "DoorOperationsOverwingPullAuto_Boeing737", 3f));
+        WaitForQuestion();
+        menu.UserDecidedToTry();
+        Trial(false, false, false);
+        Reward(1000, true);
+        Assert.Equal(1, PlayerPrefs.GetInt("SafetyCoachDoorOperationsSuccess"));
+        Assert.Equal(1, PlayerPrefs.GetInt("SafetyCoachDoorOperationsBoeing737800"));
+        Assert.Equal(7000, CoinsManager.Coins);
+    }
+
+    [Fact]
+    public void AnImperfectDoorLessonOffersTheNextOneAndWithholdsTheSeriesSuccess()
+    {
+        StartLesson("DoorOperations", "Boeing 737-800");
+        WaitForQuestion();
+        menu.UserDecidedToTry();
+        Trial(true, false, false, false);
+        Assert.True(Host.RunUntil(() => menu.retryOrContinueMenu.IsOpen, 5f));
+        Assert.Equal("NEXT", menu.retryOrContinueMenu.transform.Find("Continue/Text").GetComponent<Text>().text);
+        menu.UserHasTakenRetryDecision(false);
+        Reward(300, false);
+        menu.UserAcknowledgedRewardScreen();
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "DoorOperationsOverwingPullAuto_Boeing737", 3f));
+        WaitForQuestion();
+        menu.UserDecidedToTry();
+        Trial(false, false, false);
+        Reward(1000, false);
+        Assert.Equal(0, PlayerPrefs.GetInt("SafetyCoachDoorOperationsSuccess"));
+    }
+
+    [Fact]
+    public void QuittingALessonLogsTheExitDropsTheSettingsAndSavesNothing()
+    {
+        StartLesson("OxygenMask");
+        Host.Run(2f);
+        menu.Pause();
+        menu.ReturnToTerminal();
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Terminal", 3f));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(GameObject.Find("AIInitialSettings"));
+        Assert.False(SafetyCoachLessonSettings.instance);
+        Assert.Equal(0, PlayerPrefs.GetInt("SafetyCoachCompletedLessons"));
+        DBManager.sendData();
+        Assert.Contains("\"UserExit\":1", File.ReadAllText(DBManager.FilePath));
     }
 }
