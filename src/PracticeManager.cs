@@ -126,7 +126,7 @@ public class PracticeManager : MonoBehaviour
     /// </summary>
     public void SelectExit(bool isLeft) 
     {
-        ProceduresManager.instance.MonitorUserInteraction((practicePlaces[selectedIdex].correctDirection == CorrectDirection.left && isLeft == true)
-            || (practicePlaces[selectedIdex].correctDirection == CorrectDirection.right && isLeft == false));
+        RuleEngineAI.instance.UserCompletedInteraction(!((practicePlaces[selectedIdex].correctDirection == CorrectDirection.left && isLeft == true)
+            || (practicePlaces[selectedIdex].correctDirection == CorrectDirection.right && isLeft == false)));
     }
 }

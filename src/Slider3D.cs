@@ -17,7 +17,7 @@ public class Slider3D : GenericSlider
 	}
 
 	void Initialize() {
-		startPosition = handle.position;
+		startPosition = handle.localPosition;
 		alpha = 0;
 	}
 	

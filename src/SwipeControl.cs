@@ -41,6 +41,11 @@ public class SwipeControl : MonoBehaviour
 
     private float reducedOffset = -10f;
 
+    /// <summary>
+    /// A reduced point of view, set by Initialize.
+    /// </summary>
+    private bool reduced;
+
     #region unity events
 
     void Awake()
@@ -65,8 +70,7 @@ public class SwipeControl : MonoBehaviour
             if (reduced)
                 totalSwipe += Vector2.up * reducedOffset;  // reduce the aproach to the subject.
 
-            // Assigns only the parameter, so it has no effect outside this method.
-            reduced = true;
+            this.reduced = reduced;
         }
     } // Initialize
 
@@ -146,7 +150,7 @@ public class SwipeControl : MonoBehaviour
 
         // The reduced offset is added after clamping, so pitch can end at -10 with the default
         // offset.
-        if (ExitTourPlane.instance.reduced)
+        if (reduced)
             endRotation += Vector2.up * reducedOffset;
 
         while (alpha < 1f)

@@ -20,13 +20,15 @@ public class LessonsTests : GameTest, System.IDisposable
     public LessonsTests()
     {
         AIInitialSettings.initialized = false;
+        Host.DefineLayer("Handler", 8);
+        Host.DefineLayer("Hided", 9);
         Host.Register("LipSyncFiles/English/Empty", new LipSyncData());
         SceneManager.sceneLoaded += (scene, mode) =>
         {
             if (scene.name == "LessonBuilder")
                 Activate(Obj("AIInitialSettings", null, typeof(AIInitialSettings)), Obj("Builder", null, typeof(SafetyCoachLessonBuilder)));
             else if (scene.name != "Terminal" && lessonScenes)
-                BuildLesson();
+                BuildLesson(scene.name.Split('_')[0]);
         };
     }
 
@@ -44,14 +46,31 @@ public class LessonsTests : GameTest, System.IDisposable
 
     static Text Label(string name, Transform parent) { return Obj(name, parent, typeof(Text)).GetComponent<Text>(); }
 
-    /// <summary>The lesson scene: camera and its places, the coach, the rule engine and the lesson menu.</summary>
-    void BuildLesson()
+    /// <summary>The step controllers of a procedure's coach, in component order: T touch, A animator state, F feet,
+    /// H head, I hands, R right hand.</summary>
+    static string Steps(string procedure)
     {
-        GameObject camera = Obj("Main Camera", null, typeof(Camera), typeof(CameraController), typeof(Move3DObject));
+        return procedure switch
+        {
+            "BracePosition" => "FHI", "OxygenMask" => "RAA", "LifeVest" => "AAAAAA", "Exits" => "",
+            "DoorOperationsFloorLevelPullRotateAuto" => "TA", "DoorOperationsFloorLevelWithStairs" => "AA",
+            "DoorOperationsOverwingPullAndThrow" => "TATAAA", _ => "TAA"
+        };
+    }
+
+    /// <summary>The lesson scene: camera and its places, the coach with its steps, the rule engine, the lesson menu
+    /// and its fade screen; for Exits the cabin with its doors and seats.</summary>
+    void BuildLesson(string procedure)
+    {
+        GameObject camera = Obj("Main Camera", null, typeof(Camera), typeof(CameraController), typeof(Move3DObject), typeof(SwipeControl));
         camera.tag = "MainCamera";
+        camera.GetComponent<SwipeControl>().controlledObject = camera.transform;
         GameObject places = Obj("CameraPlaces", null);
-        Obj("Default", places.transform, typeof(CameraPlace)).transform.position = new Vector3(0f, 1.5f, -3f);
-        Obj("Interaction", places.transform, typeof(CameraPlace)).transform.position = new Vector3(0f, 1.2f, -1.5f);
+        if (procedure != "Exits")
+        {
+            Obj("Default", places.transform, typeof(CameraPlace)).transform.position = new Vector3(0f, 1.5f, -3f);
+            Obj("Interaction", places.transform, typeof(CameraPlace)).transform.position = new Vector3(0f, 1.2f, -1.5f);
+        }
 
         GameObject crew = Obj("Crew", null);
         GameObject agent = Obj("Coach", crew.transform, typeof(Animator), typeof(AudioSource), typeof(SoundAnalyzer), typeof(SightManager));
@@ -68,10 +87,57 @@ public class LessonsTests : GameTest, System.IDisposable
         agent.AddComponent<GenericInteractionManager>();
         coach = agent.AddComponent<VirtualAgent>();
         coach.audioObjects = Obj("Sounds", agent.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+        // The coach's animator: Idle, then a state a step (entering it activates the step), each step's
+        // animation that its slider scrubs, and the reset back to Idle.
+        var table = new RuntimeAnimatorController().AddState("Idle").AddTransition(null, "Idle", "ResetPosition").AddTransition("Idle", "Idle", "ResetPosition");
+        string steps = Steps(procedure);
+        for (int i = 0; i < System.Math.Max(1, steps.Length); i++)
+        {
+            table.AddState("Step" + i, 1f, null, i < steps.Length ? new[] { new InteractionStepState { step = i } } : new StateMachineBehaviour[0]).AddState("Anim" + i);
+            table.AddTransition(i == 0 ? "Idle" : "Step" + (i - 1), "Step" + i, "NextInteractionStep");
+            if (i > 0) table.AddTransition("Anim" + (i - 1), "Step" + i, "NextInteractionStep");
+        }
+        agent.GetComponent<Animator>().runtimeAnimatorController = table;
+        for (int i = 0; i < steps.Length; i++)
+        {
+            GameObject sliderObject = Obj("Slider" + i, crew.transform);
+            sliderObject.transform.position = new Vector3(0f, 1.2f, 0.5f);
+            sliderObject.transform.rotation = Quaternion.LookRotation(Vector3.right);
+            var controller = (GenericController)agent.AddComponent(steps[i] switch
+            {
+                'T' => typeof(TouchController), 'A' => typeof(AnimStateController), 'F' => typeof(IKFeetController),
+                'H' => typeof(HeadController), 'I' => typeof(IKHandController), _ => typeof(IKRightHandController)
+            });
+            controller.connectedObject = sliderObject;
+            controller.rightTarget = sliderObject.transform;
+            controller.particularInteractionType = Schemas.ParticularInteractionType.Burnout;
+            if (steps[i] == 'T')
+            {
+                sliderObject.AddComponent<BoxCollider>();
+                controller.slider = sliderObject.AddComponent<SliderTouch>();
+                continue;
+            }
+            var slider = sliderObject.AddComponent<Slider1D>();
+            slider.handle = controller.target = Obj("Handle", sliderObject.transform, typeof(BoxCollider)).transform;
+            slider.handle.localPosition = new Vector3(0f, 0f, 0.4f);
+            slider.maxDistance = 0.4f;
+            slider.springEffect = true;
+            controller.slider = slider;
+            if (controller is AnimStateController a) a.animatorState = "Anim" + i;
+            if (controller is IKRightHandController r)
+            {
+                r.animatorState = "Anim" + i;
+                r.rightHand = Obj("Hand", agent.transform).transform;
+                r.attachedObject = Obj("Mask", sliderObject.transform).transform;
+            }
+        }
 
         GameObject ai = Obj("RuleEngine", null, typeof(RuleEngineAI), typeof(StandardProceduresManager));
         ai.GetComponent<StandardProceduresManager>().maleCoach = agent;
 
+        GameObject fade = Obj("FadeInOut", null, typeof(Animator));
+        fade.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController().AddState("StartWithBlackScreen")
+            .AddState("FadeIn").AddState("FadeOut").AddTransition(null, "FadeIn", "FadeIn").AddTransition(null, "FadeOut", "FadeOut");
         GameObject canvas = Obj("Canvas", null, typeof(AudioSource), typeof(SafetyTourMenuManager));
         menu = canvas.GetComponent<SafetyTourMenuManager>();
         menu.safetyCoachMixer = new AudioMixer();
@@ -87,14 +153,26 @@ public class LessonsTests : GameTest, System.IDisposable
         Obj("Bonus", menu.rewardScreenMenu.transform);
         menu.hintAnimator = Obj("Hint", canvas.transform, typeof(Animator)).GetComponent<Animator>();
         menu.hintButton = Obj("HintButton", canvas.transform, typeof(Button)).GetComponent<Button>();
-        menu.numTrialText = Label("NumTrial", Obj("Trials", canvas.transform).transform);
         menu.pauseButton = Obj("PauseButton", canvas.transform);
         menu.pausePanel = Obj("PausePanel", canvas.transform);
         menu.pausePanel.SetActive(false);
         GameObject subtitles = Obj("Subtitles", null, typeof(Image), typeof(SubtitleManager));
         subtitle = Label("SubtitleText", subtitles.transform);
 
-        Activate(camera, places, canvas, subtitles, crew, ai);
+        GameObject cabin = Obj("Cabin", null, typeof(ExitTourPlane));
+        if (procedure == "Exits")
+        {
+            // Doors at the front and the back of each side; seats facing forward (+z).
+            GameObject doors = Obj("Doors", cabin.transform);
+            foreach (var p in new[] { new Vector3(-1.5f, 1f, -3f), new Vector3(1.5f, 1f, -3f), new Vector3(-1.5f, 1f, 5f), new Vector3(1.5f, 1f, 5f) })
+                Obj("Door", doors.transform).transform.position = p;
+            GameObject seats = Obj("Seats", cabin.transform, typeof(PracticeManager));
+            foreach (var p in new[] { new Vector3(-0.5f, 1f, -2f), new Vector3(0.5f, 1f, -1.5f), new Vector3(-0.5f, 1f, 3.5f), new Vector3(0.5f, 1f, 4f) })
+                Obj("Seat", seats.transform, typeof(PracticePlace)).transform.position = p;
+            Obj("ExitChoice", canvas.transform, typeof(ExitTourUI));
+        }
+
+        Activate(camera, places, fade, cabin, canvas, subtitles, crew, ai);
     }
 
     /// <summary>Chooses the lesson in the Terminal's settings and loads the lesson builder.</summary>
@@ -137,6 +215,37 @@ public class LessonsTests : GameTest, System.IDisposable
         Assert.Equal(bonus, reward.Find("Bonus").gameObject.activeSelf);
     }
 
+    static Transform Handle(int step)
+    {
+        Transform slider = GameObject.Find("Slider" + step).transform;
+        return slider.childCount > 0 ? slider.GetChild(0) : slider;
+    }
+
+    static float Angle(Quaternion a, Quaternion b)
+    {
+        Quaternion r = Quaternion.Inverse(a) * b;
+        return (float)(System.Math.Atan2(System.Math.Sqrt(r.x * r.x + r.y * r.y + r.z * r.z), System.Math.Abs(r.w)) * 360.0 / System.Math.PI);
+    }
+
+    static Vector3 Screen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
+
+    /// <summary>The user drags the active step's handle this share of the way to its slider's end (a little past it by
+    /// default; a touch is a press in place) and lets go.</summary>
+    static void Drag(int step, float share = 1.2f)
+    {
+        Assert.True(Host.RunUntil(() => Handle(step).gameObject.layer == 8, 3f));
+        Host.Run(1f);
+        Transform handle = Handle(step);
+        Vector3 from = handle.position;
+        Vector3 to = from + (handle.parent.position - from) * share;
+        Host.Mouse(Screen(from), 0, true);
+        Host.Frame();
+        Host.Mouse(Screen(to));
+        Host.Run(0.2f);
+        Host.Mouse(Screen(to), 0, false);
+        Host.Frame();
+    }
+
     bool Says(string text, float seconds = 2f) { return Host.RunUntil(() => subtitle.text == text, seconds); }
 
     [Fact]
@@ -166,10 +275,10 @@ public class LessonsTests : GameTest, System.IDisposable
         PlayerPrefs.SetInt("SafetyCoachCompletedLessons", 4);
         SocialWrapper.Authenticate();
         StartLesson("BracePosition");
-        Assert.True(Host.RunUntil(() => subtitle.text == "Hello! Let us practise this safety procedure together.", 1f));
+        Assert.True(Says("Hello! Let us practise this safety procedure together."));
         Assert.True(Host.RunUntil(() => face.GetBlendShapeWeight(1) > 50f, 1f));
-        Assert.True(Host.RunUntil(() => subtitle.text == "First, watch me.", 2f));
-        Assert.True(Host.RunUntil(() => subtitle.text == "Bend forward and lower your head as far as you can.", 5f));
+        Assert.True(Says("First, watch me."));
+        Assert.True(Says("Bend forward and lower your head as far as you can.", 5f));
         WaitForQuestion();
         menu.UserDecidedToTry();
         Trial(false, false, false);
@@ -211,43 +320,32 @@ public class LessonsTests : GameTest, System.IDisposable
         Assert.Equal(0, PlayerPrefs.GetInt("SafetyCoachBracePositionSuccess"));
     }
 
-    [Fact]
-    public void ADoorSeriesGivesTheSuccessKeysAndBonusWhenEveryLessonWentWell()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ADoorSeriesGivesTheSuccessKeysAndBonusOnlyWhenEveryLessonWentWell(bool firstLessonWrong)
     {
         StartLesson("DoorOperations", "Boeing 737-800");
         WaitForQuestion();
         menu.UserDecidedToTry();
+        if (firstLessonWrong) Trial(true);
         Trial(false, false, false);
-        Reward(1000, false);
+        if (firstLessonWrong)
+        {
+            Assert.True(Host.RunUntil(() => menu.retryOrContinueMenu.IsOpen, 5f));
+            Assert.Equal("NEXT", menu.retryOrContinueMenu.transform.Find("Continue/Text").GetComponent<Text>().text);
+            menu.UserHasTakenRetryDecision(false);
+        }
+        Reward(firstLessonWrong ? 300 : 1000, false);
         menu.UserAcknowledgedRewardScreen();
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "DoorOperationsOverwingPullAuto_Boeing737", 3f));
         WaitForQuestion();
         menu.UserDecidedToTry();
         Trial(false, false, false);
-        Reward(1000, true);
-        Assert.Equal(1, PlayerPrefs.GetInt("SafetyCoachDoorOperationsSuccess"));
-        Assert.Equal(1, PlayerPrefs.GetInt("SafetyCoachDoorOperationsBoeing737800"));
-        Assert.Equal(7000, CoinsManager.Coins);
-    }
-
-    [Fact]
-    public void AnImperfectDoorLessonOffersTheNextOneAndWithholdsTheSeriesSuccess()
-    {
-        StartLesson("DoorOperations", "Boeing 737-800");
-        WaitForQuestion();
-        menu.UserDecidedToTry();
-        Trial(true, false, false, false);
-        Assert.True(Host.RunUntil(() => menu.retryOrContinueMenu.IsOpen, 5f));
-        Assert.Equal("NEXT", menu.retryOrContinueMenu.transform.Find("Continue/Text").GetComponent<Text>().text);
-        menu.UserHasTakenRetryDecision(false);
-        Reward(300, false);
-        menu.UserAcknowledgedRewardScreen();
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "DoorOperationsOverwingPullAuto_Boeing737", 3f));
-        WaitForQuestion();
-        menu.UserDecidedToTry();
-        Trial(false, false, false);
-        Reward(1000, false);
-        Assert.Equal(0, PlayerPrefs.GetInt("SafetyCoachDoorOperationsSuccess"));
+        Reward(1000, !firstLessonWrong);
+        int success = firstLessonWrong ? 0 : 1;
+        Assert.Equal((success, success), (PlayerPrefs.GetInt("SafetyCoachDoorOperationsSuccess"), PlayerPrefs.GetInt("SafetyCoachDoorOperationsBoeing737800")));
+        Assert.Equal(firstLessonWrong ? 3300 : 7000, CoinsManager.Coins);
     }
 
     [Fact]
@@ -264,5 +362,143 @@ public class LessonsTests : GameTest, System.IDisposable
         Assert.Equal(0, PlayerPrefs.GetInt("SafetyCoachCompletedLessons"));
         DBManager.sendData();
         Assert.Contains("\"UserExit\":1", File.ReadAllText(DBManager.FilePath));
+    }
+
+    [Theory]
+    [InlineData("BracePosition")]
+    [InlineData("OxygenMask")]
+    [InlineData("LifeVest")]
+    [InlineData("DoorOperationsFloorLevelPullRotateAndPush")]
+    [InlineData("DoorOperationsFloorLevelPullRotateAuto")]
+    [InlineData("DoorOperationsFloorLevelWithStairs")]
+    [InlineData("DoorOperationsOverwingPullAuto")]
+    [InlineData("DoorOperationsOverwingPullAndThrow")]
+    public void EachStepIsDoneByDraggingItsHandleAndTheRightTrialIsRewarded(string procedure)
+    {
+        StartLesson(procedure);
+        WaitForQuestion();
+        menu.UserDecidedToTry();
+        for (int i = 0; i < Steps(procedure).Length; i++) Drag(i);
+        Reward(1000, true);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AWrongStepSpringsBackAndFranticDraggingIsReported()
+    {
+        StartLesson("LifeVest");
+        WaitForQuestion();
+        menu.UserDecidedToTry();
+        Drag(0, 0.5f);
+        Assert.True(Says("Not quite. Try that step again."));
+        Transform handle = Handle(0);
+        Vector3 start = handle.parent.position + handle.parent.forward * 0.4f;
+        Assert.True(Host.RunUntil(() => Vector3.Distance(handle.position, start) < 0.01f, 2f));
+        Host.Mouse(Screen(start), 0, true);
+        for (int k = 0; k < 10; k++)
+        {
+            Host.Frame();
+            Host.Mouse(Screen(k % 2 == 0 ? handle.parent.position + handle.parent.forward * 0.15f : start));
+        }
+        Assert.True(Says("Gently! Move it slowly, as I showed you."));
+    }
+
+    [Fact]
+    public void TheLessonMenuPausesTogglesSoundsAndSubtitlesAndWaitsForTheFades()
+    {
+        StartLesson("LifeVest");
+        Host.Run(0.5f);
+        Assert.True(GameObject.Find("FadeInOut").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("FadeIn"));
+        Assert.Equal("", subtitle.text);
+        Assert.True(Says("Hello! Let us practise this safety procedure together.", 1f));
+        AudioSource voice = coach.GetComponent<AudioSource>();
+        menu.Pause();
+        Host.Run(3f);
+        Assert.Equal((0f, false, "Hello! Let us practise this safety procedure together."), (Time.timeScale, voice.isPlaying, subtitle.text));
+        Press(KeyCode.Escape);
+        Assert.Equal((1f, false, true), (Time.timeScale, menu.pausePanel.activeSelf, voice.isPlaying));
+        menu.ToggleBgm();
+        menu.ToggleSfx();
+        menu.ToggleSubtitles();
+        menu.safetyCoachMixer.GetFloat("MusicVolume", out float music);
+        menu.safetyCoachMixer.GetFloat("EffectsVolume", out float effects);
+        Assert.Equal((0, 0, 0, -80f, -80f, ""), (PlayerPrefs.GetInt("bgmActive"), PlayerPrefs.GetInt("sfxActive"), PlayerPrefs.GetInt("UseSubtitles"), music, effects, subtitle.text));
+        WaitForQuestion();
+        menu.ToggleSubtitles();
+        menu.UserAskedToRepeat();
+        Assert.True(Says("Take the vest out of its pouch under your seat.", 3f));
+    }
+
+    [Fact]
+    public void TheExitsPracticeSeatsTheUserLooksAroundAndJudgesTheChosenExit()
+    {
+        StartLesson("Exits", "Airbus A320");
+        Transform view = Camera.main.transform;
+        Host.Run(0.5f);
+        Assert.Contains(Object.FindObjectsOfType<PracticePlace>(), p => p.transform.position == view.position);
+        bool left = view.position.x < 0f;
+        Host.Mouse(new Vector3(900f, 300f, 0f), 0, true);
+        for (int k = 1; k < 40; k++)
+        {
+            Host.Frame();
+            Host.Mouse(new Vector3(900f - 20f * k, 300f, 0f));
+        }
+        Host.Mouse(new Vector3(100f, 300f, 0f), 0, false);
+        Host.Run(1f);
+        Assert.Equal(65f, Angle(view.rotation, Quaternion.identity), 1);
+        WaitForQuestion();
+        menu.UserDecidedToTry();
+        Host.Run(1f);
+        ExitTourUI.instance.SelectExit(!left);
+        Assert.True(Says("Not quite. Try that step again."));
+        ExitTourUI.instance.SelectExit(left);
+        Assert.True(Host.RunUntil(() => menu.retryOrContinueMenu.IsOpen, 5f));
+    }
+
+    [Fact]
+    public void AReducedViewTurnsToAPlaceWithItsLowerPitch()
+    {
+        GameObject view = Obj("View", null, typeof(SwipeControl));
+        var swipe = view.GetComponent<SwipeControl>();
+        swipe.controlledObject = view.transform;
+        swipe.allowInteraction = false;
+        view.SetActive(true);
+        swipe.Initialize(Obj("Seat", view.transform.parent).transform, true);
+        swipe.LookAtPlace(90f);
+        Host.Run(2f);
+        Assert.Equal(0f, Angle(Quaternion.AngleAxis(65f, Vector3.up) * Quaternion.AngleAxis(-10f, Vector3.right), view.transform.rotation), 1);
+    }
+
+    [Fact]
+    public void A3DSliderResetsItsHandleToWhereTheStepStarted()
+    {
+        GameObject root = Obj("Slider", null, typeof(Slider3D));
+        var slider = root.GetComponent<Slider3D>();
+        slider.handle = Obj("Handle", root.transform).transform;
+        slider.handle.localPosition = new Vector3(0.3f, 0f, 0.3f);
+        root.transform.position = new Vector3(2f, 1f, 0f);
+        root.SetActive(true);
+        root.BroadcastMessage("StartInteraction");
+        slider.handle.localPosition = new Vector3(0.6f, 0f, 0.6f);
+        root.BroadcastMessage("Reset");
+        Assert.Equal(new Vector3(0.3f, 0f, 0.3f), slider.handle.localPosition);
+    }
+
+    [Fact]
+    public void TheCameraShakesByItsIntensityAndComesBackToRest()
+    {
+        GameObject view = Obj("View", null, typeof(ShakeCamera));
+        view.SetActive(true);
+        ShakeCamera.instance.Intensity = 1f;
+        float most = 0f;
+        for (int k = 0; k < 30; k++)
+        {
+            Host.Frame();
+            most = Mathf.Max(most, Angle(view.transform.localRotation, Quaternion.identity));
+        }
+        Assert.True(most > 3f);
+        ShakeCamera.instance.ToZero(1f);
+        Host.Run(3f);
+        Assert.Equal(0f, Angle(view.transform.localRotation, Quaternion.identity), 2);
     }
 }

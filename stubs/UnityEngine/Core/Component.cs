@@ -45,6 +45,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) { gameObjectRef.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, SendMessageOptions options) { gameObjectRef.SendMessage(methodName, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectRef.SendMessage(methodName, value, options); }
         public void BroadcastMessage(string methodName) { gameObjectRef.BroadcastMessage(methodName); }
         public void BroadcastMessage(string methodName, object parameter) { gameObjectRef.BroadcastMessage(methodName, parameter); }
