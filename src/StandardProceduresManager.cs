@@ -73,7 +73,7 @@ public class StandardProceduresManager : ProceduresManager
         demonstrator.interactionManager.Reset();
 
         demonstrator.communicationManager.allowGesture = true;
-        // After a reset the procedure waits for a new trial acknowledgement before continuing.
+        // After a reset the next trial starts again from the first step; the reset is acknowledged below.
         ackRequired = AckRequired.InitProcedureTrial;
         CameraController.instance.SetCamera(defaultCamera, resetWithFade);
         demonstrationStarted = false;
