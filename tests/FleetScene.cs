@@ -121,7 +121,7 @@ static class FleetScene
         hangar.outSphere = Child("Out", hangar);
         hangar.rotationSkew = hangar.forwardSkew = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
 
-        GameObject managers = Obj("Managers", null, typeof(EventSystem), typeof(AircraftDefinitions), typeof(InteractionManager), typeof(ViewpointController),
+        GameObject managers = Obj("Managers", null, typeof(EventSystem), typeof(AircraftDefinitions), typeof(MyFleet.InteractionManager), typeof(ViewpointController),
             typeof(FadeToBlack), typeof(SaveManager), typeof(OnlineTimeManager), typeof(CameraManager), typeof(FleetManager), typeof(ConditionSwitcher));
         managers.GetComponent<AircraftDefinitions>().aircraftSprites = new Sprite[28];
         managers.GetComponent<CameraManager>().defaultPlace = home;
@@ -219,7 +219,7 @@ public abstract class FleetTest : GameTest
     protected FleetTest()
     {
         ServerTime = new DateTime(2024, 5, 1, 12, 0, 0);
-        InteractionManager.savedActiveAircraftName = "";
+        MyFleet.InteractionManager.savedActiveAircraftName = "";
         SceneManager.sceneLoaded += (scene, mode) =>
         {
             if (scene.name == "MyFleet") FleetScene.Build();

@@ -16,7 +16,7 @@ public class FleetTests : FleetTest
 {
     static Aircraft Focus()
     {
-        InteractionManager.instance.SetActivePlane(AtGate(0), true);
+        MyFleet.InteractionManager.instance.SetActivePlane(AtGate(0), true);
         Host.Frame();
         return AtGate(0);
     }
@@ -31,7 +31,7 @@ public class FleetTests : FleetTest
         Host.Frame();
         Host.Mouse(screen, 0, false);
         Host.Run(3f);
-        Assert.Same(AtGate(0), InteractionManager.ActiveAircraft);
+        Assert.Same(AtGate(0), MyFleet.InteractionManager.ActiveAircraft);
         Assert.Equal(AtGate(0).cameraPlace.transform.position, Camera.main.transform.position);
         Assert.True(ContextualMenu.instance.IsOpen && ContextualMenu.instance.label.text == "AIRBUS A320");
 
@@ -359,7 +359,7 @@ public class FleetTests : FleetTest
         Assert.InRange(Camera.main.transform.position.z, 0.5f, 5.5f);
         Host.Run(6f);
         Assert.Equal("MyFleet", SceneManager.GetActiveScene().name);
-        Assert.Equal("A320_1", InteractionManager.ActiveAircraft.name);
+        Assert.Equal("A320_1", MyFleet.InteractionManager.ActiveAircraft.name);
         Assert.True(ContextualMenu.instance.IsOpen);
     }
 

@@ -1,7 +1,10 @@
-// Stand-in for UnityEngine.AnimationCurve and Keyframe: keys with tangents, evaluated as cubic Hermite segments
-// and held at the end values outside the keys.
+// Stand-in for UnityEngine.AnimationCurve and Keyframe: keys joined by cubic Hermite pieces (each key's in and out
+// tangents), held at the first and last key's value outside them.
+using System;
+
 namespace UnityEngine
 {
+    [Serializable]
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
@@ -10,13 +13,11 @@ namespace UnityEngine
 
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
+            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
         }
     }
 
+    [Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys;
@@ -37,9 +38,8 @@ namespace UnityEngine
             {
                 Keyframe a = keys[i - 1], b = keys[i];
                 if (time > b.time) continue;
-                float d = b.time - a.time, s = (time - a.time) / d, s2 = s * s, s3 = s2 * s;
-                return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * d * a.outTangent
-                    + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * d * b.inTangent;
+                float d = b.time - a.time, t = (time - a.time) / d, t2 = t * t, t3 = t2 * t;
+                return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * d * a.outTangent + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * d * b.inTangent;
             }
             return keys[keys.Length - 1].value;
         }
