@@ -26,9 +26,11 @@ namespace UnityEngine
         public bool applyRootMotion;
 
         public Vector3 deltaPosition { get; private set; }
+        public Quaternion deltaRotation { get; private set; } = Quaternion.identity;
+        /// <summary>The rotation with this update's root turn applied.</summary>
         public Quaternion rootRotation
         {
-            get { return transform.rotation; }
+            get { return transform.rotation * deltaRotation; }
             set { transform.rotation = value; }
         }
 
@@ -45,15 +47,21 @@ namespace UnityEngine
             }
         }
 
+        static readonly Dictionary<int, string> hashed = new Dictionary<int, string>();
+
         public static int StringToHash(string name)
         {
             unchecked
             {
                 int h = 23;
                 foreach (char c in name) h = h * 31 + c;
+                hashed[h] = name;
                 return h;
             }
         }
+
+        /// <summary>The parameter name a hash from StringToHash stands for.</summary>
+        static string Named(int id) { return hashed.TryGetValue(id, out string name) ? name : id.ToString(); }
 
         internal override void EngineAwake()
         {
@@ -75,11 +83,14 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
+        public bool GetBool(string name) { return triggers.Contains(name) || parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
         public void SetTrigger(string name) { triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
+        public bool GetBool(int id) { return GetBool(Named(id)); }
+        public void SetTrigger(int id) { SetTrigger(Named(id)); }
+        public void ResetTrigger(int id) { ResetTrigger(Named(id)); }
 
         // ---- States -----------------------------------------------------------------------
 
@@ -170,14 +181,15 @@ namespace UnityEngine
             s = Current;
             float move = s != null && s.speedParameter != null ? GetFloat(s.speedParameter) : 1f;
             deltaPosition = s != null ? transform.rotation * (s.velocity * move * dt) : Vector3.zero;
+            deltaRotation = Quaternion.Euler(0f, s != null && s.turnParameter != null ? GetFloat(s.turnParameter) * dt : 0f, 0f);
             bool moved = false;
             foreach (Component c in gameObject.components.ToList())
             {
-                if (!(c is MonoBehaviour m) || !m.isActiveAndEnabled) continue;
+                if (!(c is MonoBehaviour m) || !m.isActiveAndEnabled || !m.started) continue;
                 if (Messages.Has(m, "OnAnimatorMove")) { moved = true; Messages.Run(m, "OnAnimatorMove"); }
                 if (Messages.Has(m, "OnAnimatorIK")) Messages.Run(m, "OnAnimatorIK", 0);
             }
-            if (!moved && applyRootMotion) transform.position += deltaPosition;
+            if (!moved && applyRootMotion) { transform.position += deltaPosition; transform.rotation = rootRotation; }
         }
 
         internal static void StepAll()
