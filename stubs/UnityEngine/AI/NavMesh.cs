@@ -23,7 +23,6 @@ namespace UnityEngine.AI
         public float speed = 3.5f;
         public float radius = 0.5f;
         public float stoppingDistance;
-        public float angularSpeed = 120f;
         public bool updatePosition = true;
         public bool updateRotation = true;
         public bool isStopped;
@@ -66,8 +65,6 @@ namespace UnityEngine.AI
         }
 
         public bool SetPath(NavMeshPath path) { return path.status == NavMeshPathStatus.PathComplete && SetDestination(path.target); }
-
-        public void ResetPath() { hasPath = false; }
 
         void Step()
         {

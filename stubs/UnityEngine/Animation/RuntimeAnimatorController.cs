@@ -78,8 +78,6 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
         public float speed { get; internal set; }
-        public int fullPathHash { get { return Animator.StringToHash(stateName ?? ""); } }
-        public int shortNameHash { get { return Animator.StringToHash(ShortName); } }
 
         string ShortName { get { return stateName == null ? "" : stateName.Substring(stateName.LastIndexOf('.') + 1); } }
 

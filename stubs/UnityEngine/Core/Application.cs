@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public enum SystemLanguage { English, French, German, Italian, Spanish, Unknown }
 
-    public enum RuntimePlatform { LinuxPlayer, Android }
-
     public static class Application
     {
         static string dataPath;
@@ -16,9 +14,7 @@ namespace UnityEngine
         public static bool isEditor { get; set; }
         public static bool isMobilePlatform { get { return false; } }
         public static bool runInBackground { get; set; }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static string productName { get { return "Game"; } }
 
         /// <summary>Where PlayerPrefs and the game's files are kept; a host may point it at a temporary folder.</summary>
         public static string persistentDataPath

@@ -74,10 +74,6 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public bool useGUILayout { get; set; }
-
-        public static void print(object message) { Debug.Log(message); }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)
@@ -102,7 +98,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
         public void Invoke(string methodName, float time) { Coroutines.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Coroutines.Invoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Coroutines.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Coroutines.CancelInvoke(this, methodName); }
         public bool IsInvoking(string methodName) { return Coroutines.IsInvoking(this, methodName); }

@@ -26,10 +26,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -52,17 +48,8 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !predicate(); } }
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
     internal static class Coroutines
     {
-        public enum Phase { Fixed, Update, EndOfFrame }
-
         static readonly List<Coroutine> running = new List<Coroutine>();
         static readonly List<Invocation> invokes = new List<Invocation>();
 
@@ -132,29 +119,26 @@ namespace UnityEngine
             running.Remove(c);
         }
 
-        static bool Ready(Coroutine c, Phase phase)
+        static bool Ready(Coroutine c)
         {
-            object w = c.waitingOn;
-            switch (w)
+            switch (c.waitingOn)
             {
-                case WaitForEndOfFrame _: return phase == Phase.EndOfFrame;
-                case WaitForFixedUpdate _: return phase == Phase.Fixed;
-                case Coroutine other: return other.done && phase == Phase.Update;
-                case WaitForSeconds _: return phase == Phase.Update && Time.time >= c.resumeAt;
-                case CustomYieldInstruction custom: return phase == Phase.Update && !custom.keepWaiting;
-                default: return phase == Phase.Update && Time.frameCount > c.yieldedFrame;
+                case Coroutine other: return other.done;
+                case WaitForSeconds _: return Time.time >= c.resumeAt;
+                case CustomYieldInstruction custom: return !custom.keepWaiting;
+                default: return Time.frameCount > c.yieldedFrame;
             }
         }
 
-        public static void Tick(Phase phase)
+        /// <summary>Resumes, after the scripts' Update, the coroutines whose wait is over; then the due Invokes.</summary>
+        public static void Tick()
         {
             foreach (Coroutine c in running.ToList())
             {
                 if (c.done) continue;
                 if (c.owner == null || !c.owner.gameObject.activeInHierarchy) { Finish(c); continue; }
-                if (Ready(c, phase)) Advance(c);
+                if (Ready(c)) Advance(c);
             }
-            if (phase != Phase.Update) return;
             foreach (Invocation i in invokes.ToList())
             {
                 if (i.owner == null) { invokes.Remove(i); continue; }

@@ -73,8 +73,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
-
         public UnityEngine.SceneManagement.Scene scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene(); } }
 
         public void SetActive(bool value)

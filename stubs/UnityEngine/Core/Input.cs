@@ -4,13 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, J = 106, S = 115, Mouse0 = 323 }
+    public enum KeyCode { None = 0, Escape = 27, J = 106, S = 115 }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
@@ -19,17 +18,14 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly bool[] buttons = new bool[3], buttonsDown = new bool[3], buttonsUp = new bool[3];
         static Touch[] touches = new Touch[0];
 
         public static Vector3 mousePosition { get; internal set; }
         public static int touchCount { get { return touches.Length; } }
-        public static bool touchSupported { get { return false; } }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButton(int button) { return buttons[button]; }
         public static bool GetMouseButtonDown(int button) { return buttonsDown[button]; }
         public static bool GetMouseButtonUp(int button) { return buttonsUp[button]; }
@@ -38,7 +34,7 @@ namespace UnityEngine
         internal static void SetKey(KeyCode key, bool pressed)
         {
             if (pressed && held.Add(key)) down.Add(key);
-            if (!pressed && held.Remove(key)) up.Add(key);
+            if (!pressed) held.Remove(key);
         }
 
         internal static void SetMouse(Vector3 position, int button, bool pressed)
@@ -63,7 +59,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
             for (int i = 0; i < 3; i++) buttonsDown[i] = buttonsUp[i] = false;
             var left = new List<Touch>();
             foreach (Touch t in touches)

@@ -33,15 +33,5 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName) { return names.TryGetValue(layerName, out int layer) ? layer : -1; }
 
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) m |= 1 << layer;
-            }
-            return m;
-        }
     }
 }

@@ -44,8 +44,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
         public static void DeleteKey(string key) { Values.Remove(key); }
 
         public static void Save()

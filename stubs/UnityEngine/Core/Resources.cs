@@ -21,7 +21,7 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
         static readonly string[] dataExtensions = { ".xml", ".txt", ".json", ".bytes" };
-        static readonly HashSet<string> artTypes = new HashSet<string> { "AudioClip", "Sprite", "Texture", "Texture2D", "Material", "Mesh", "LipSyncData", "AnimationClip" };
+        static readonly HashSet<string> artTypes = new HashSet<string> { "AudioClip", "Sprite", "Texture", "Texture2D", "Material", "LipSyncData", "AnimationClip" };
 
         static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
@@ -71,7 +71,5 @@ namespace UnityEngine
             if (found.Count == 0 && artTypes.Contains(type.Name)) found.Add(Placeholder(path, type));
             return found.ToArray();
         }
-
-        public static void UnloadUnusedAssets() { }
     }
 }

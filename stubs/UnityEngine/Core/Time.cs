@@ -16,9 +16,7 @@ namespace UnityEngine
 
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
         public static float unscaledDeltaTime { get { return frameUnscaledDelta; } }
-        public static float fixedTime { get { return fixedTimeNow; } }
         public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        public static float smoothDeltaTime { get { return frameDelta; } }
 
         internal static void Reset()
         {

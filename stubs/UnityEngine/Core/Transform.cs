@@ -61,27 +61,11 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-
-        public void SetAsLastSibling()
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Add(this);
-        }
-
         public void SetAsFirstSibling()
         {
             if (parentTransform == null) return;
             parentTransform.children.Remove(this);
             parentTransform.children.Insert(0, this);
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-                if (t == p) return true;
-            return false;
         }
 
         /// <summary>A child by name, or a path of names such as "Mask/DoneIcon"; inactive children count.</summary>
@@ -179,10 +163,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
-        public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 

@@ -240,16 +240,14 @@ namespace UnityEngine
                     Call("FixedUpdate");
                     Physics.Step();
                     Time.inFixedStep = false;
-                    Coroutines.Tick(Coroutines.Phase.Fixed);
                 }
                 RunStarts();
                 Input.DispatchMouseEvents();
                 Call("Update");
-                Coroutines.Tick(Coroutines.Phase.Update);
+                Coroutines.Tick();
                 UnityEngine.AI.NavMeshAgent.StepAll();
                 Animator.StepAll();
                 Call("LateUpdate");
-                Coroutines.Tick(Coroutines.Phase.EndOfFrame);
             }
             finally
             {

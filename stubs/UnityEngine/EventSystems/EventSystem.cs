@@ -2,17 +2,12 @@
 // is over UI (which the host sets), pointer event data and the handler interfaces that a host calls on a click.
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData { }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public Vector2 position;
-        public GameObject pointerPress;
     }
 
-    public interface IEventSystemHandler { }
-
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
     }

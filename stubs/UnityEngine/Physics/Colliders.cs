@@ -155,8 +155,6 @@ namespace UnityEngine
                 default: velocity += force; break;
             }
         }
-
-        public void MovePosition(Vector3 p) { transform.position = p; }
     }
 
     public class Collision

@@ -74,7 +74,6 @@ namespace UnityEngine
         }
 
         public void SetColor(string name, Color value) { properties[name] = value; }
-        public Color GetColor(string name) { return properties.TryGetValue(name, out object v) ? (Color)v : Color.white; }
         public void SetFloat(string name, float value) { properties[name] = value; }
         public float GetFloat(string name) { return properties.TryGetValue(name, out object v) ? (float)v : 0f; }
         public void SetTexture(string name, Texture value) { properties[name] = value; }
@@ -90,14 +89,6 @@ namespace UnityEngine
         }
     }
 
-    public class Mesh : Object { }
-
-    public class MeshFilter : Component
-    {
-        public Mesh mesh;
-        public Mesh sharedMesh;
-    }
-
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
@@ -108,8 +99,6 @@ namespace UnityEngine
             get { return m_Enabled; }
             set { m_Enabled = value; }
         }
-
-        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
 
         /// <summary>The first material, copied for this renderer on first access as in Unity.</summary>
         public Material material
@@ -153,8 +142,6 @@ namespace UnityEngine
     {
         readonly Dictionary<int, float> weights = new Dictionary<int, float>();
 
-        public Mesh sharedMesh;
-
         public void SetBlendShapeWeight(int index, float value) { weights[index] = value; }
         public float GetBlendShapeWeight(int index) { return weights.TryGetValue(index, out float w) ? w : 0f; }
     }
@@ -186,8 +173,6 @@ namespace UnityEngine
             if (index >= positions.Count) positionCount = index + 1;
             positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index) { return positions[index]; }
     }
 
     public class LODGroup : Component

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI: the widgets keep what the scripts set; a host clicks a Button by invoking onClick,
-// moves a Slider or Toggle through value/isOn (which raise onValueChanged). Nothing is drawn.
+// moves a Slider through value (which raises onValueChanged). Nothing is drawn.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -8,9 +8,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public Material material;
-        public bool raycastTarget = true;
-
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
 
         /// <summary>A graphic always lies on a RectTransform; one replaces a plain Transform when first asked for.</summary>
         public RectTransform rectTransform { get { return transform as RectTransform ?? gameObject.AddComponent<RectTransform>(); } }
@@ -19,7 +16,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -29,20 +25,11 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public Type type;
         public float fillAmount = 1f;
-        public bool preserveAspect;
-    }
-
-    public class Mask : Behaviour { }
-
-    public class Shadow : Behaviour
-    {
-        public Color effectColor = Color.black;
     }
 
     public class Selectable : Behaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
 
         public void Select()
         {
@@ -80,25 +67,6 @@ namespace UnityEngine.UI
             }
         }
     }
-
-    public class Toggle : Selectable
-    {
-        [System.Serializable] public class ToggleEvent : UnityEvent<bool> { }
-
-        [SerializeField] bool m_IsOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-
-        public bool isOn
-        {
-            get { return m_IsOn; }
-            set
-            {
-                if (value == m_IsOn) return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-    }
 }
 
 namespace UnityEngine
@@ -107,8 +75,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
-    public class Canvas : Behaviour { }
 }
