@@ -25,20 +25,6 @@ public class DoorNinjaTests : GameTest
         Host.Run(0.5f);
     }
 
-    static T Add<T>(string name, Transform parent) where T : Component
-    {
-        return Obj(name, parent, typeof(T)).GetComponent<T>();
-    }
-
-    static AudioSource Sound(string name, Transform parent, bool loop = false)
-    {
-        var s = Add<AudioSource>(name, parent);
-        s.playOnAwake = false;
-        s.loop = loop;
-        s.clip = Resources.Load<AudioClip>(name);
-        return s;
-    }
-
     /// <summary>A door: its camera place 1.5 in front, its end 0.5 in front, one handle with its grip.</summary>
     static GameObject Door(GameObject door)
     {

@@ -12,14 +12,10 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static TerminalScene;
+using static GameTest;
 
 static class FleetScene
 {
-    public static T Add<T>(string name, Component parent) where T : Component
-    {
-        return Obj(name, parent ? parent.transform : null, typeof(T)).GetComponent<T>();
-    }
-
     public static Transform Child(string name, Component parent)
     {
         return Obj(name, parent.transform).transform;

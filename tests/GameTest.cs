@@ -29,6 +29,22 @@ public abstract class GameTest : IDisposable
         return TerminalScene.Obj(name, parent, components);
     }
 
+    /// <summary>A scene object holding one component, which is returned.</summary>
+    public static T Add<T>(string name, Component parent) where T : Component
+    {
+        return Obj(name, parent ? parent.transform : null, typeof(T)).GetComponent<T>();
+    }
+
+    /// <summary>An audio source with its clip that does not play on awake.</summary>
+    public static AudioSource Sound(string name, Transform parent, bool loop = false)
+    {
+        var s = Add<AudioSource>(name, parent);
+        s.playOnAwake = false;
+        s.loop = loop;
+        s.clip = Resources.Load<AudioClip>(name);
+        return s;
+    }
+
     /// <summary>Presses a key for one frame.</summary>
     protected static void Press(KeyCode key)
     {

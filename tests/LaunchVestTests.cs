@@ -24,16 +24,6 @@ public class LaunchVestTests : GameTest
         ui = LaunchVestUIManager.instance;
     }
 
-    static T C<T>(string name, Transform parent) where T : Component { return Obj(name, parent, typeof(T)).GetComponent<T>(); }
-
-    static AudioSource Sound(string name, Transform parent)
-    {
-        var s = C<AudioSource>(name, parent);
-        s.clip = Resources.Load<AudioClip>(name);
-        s.playOnAwake = false;
-        return s;
-    }
-
     /// <summary>The scene: a camera 2 units before the first row, rows 3 apart of 3 seats, the UI.</summary>
     static void Build()
     {
@@ -59,7 +49,7 @@ public class LaunchVestTests : GameTest
         thrown.tag = "Wake Up Obj";
         thrown.AddComponent<Rigidbody>();
         thrown.AddComponent<SphereCollider>().radius = 0.1f;
-        thrown.AddComponent<CheckBounce>().hitImg = C<Image>("Hit", thrown.transform);
+        thrown.AddComponent<CheckBounce>().hitImg = Add<Image>("Hit", thrown.transform);
         thrown.AddComponent<Visibility>();
 
         GameObject game = Obj("Game", null, typeof(GameManager), typeof(ScoreManager), typeof(ManageBackButton), typeof(AudioManager), typeof(LaunchVestBGMManager), typeof(LaunchObject), typeof(MoveThruRows));
@@ -92,38 +82,38 @@ public class LaunchVestTests : GameTest
         Transform c = canvas.transform;
         var ui = canvas.GetComponent<LaunchVestUIManager>();
         var gm = game.GetComponent<GameManager>();
-        LaunchVest.Screen Menu(string name) { return C<LaunchVest.Screen>(name, c); }
+        LaunchVest.Screen Menu(string name) { return Add<LaunchVest.Screen>(name, c); }
         ui.startMenu = gm.title = Menu("Title");
         gm.settings = Menu("Settings");
         gm.info = Menu("Info");
         gm.pause = Menu("Pause");
         gm.inGame = Menu("InGame");
         gm.gameOver = Menu("GameOver");
-        ui.launcherUI = C<CanvasGroup>("LauncherUI", c);
-        ui.objectCount = C<Text>("Count", c);
+        ui.launcherUI = Add<CanvasGroup>("LauncherUI", c);
+        ui.objectCount = Add<Text>("Count", c);
         ui.objectCountIncr = Obj("Increment", c, typeof(Text), typeof(Animator)).GetComponent<Text>();
         ui.lifeVestOMeter = Obj("Meter", c, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
-        ui.lvomImage = C<Image>("MeterFill", c);
+        ui.lvomImage = Add<Image>("MeterFill", c);
         ui.pauseButton = Obj("PauseButton", c);
         ui.errorCrossPrefab = Host.Prefab("Cross");
         ui.errorCrossPrefab.AddComponent<ShowErrorCross>();
         ui.errorCrossPos = new[] { Obj("Cross0", c).transform, Obj("Cross1", c).transform, Obj("Cross2", c).transform };
-        ui.gameOverMessage = C<Text>("GameOverMessage", c);
+        ui.gameOverMessage = Add<Text>("GameOverMessage", c);
         var score = game.GetComponent<ScoreManager>();
-        score.scoreDuringGame = C<Text>("Score", gm.inGame.transform);
-        score.combo = C<ComboUpdater>("Combo", gm.inGame.transform);
-        score.combo.comboLabel = C<Text>("ComboLabel", score.combo.transform);
-        score.combo.comboMessage = C<Text>("ComboMessage", score.combo.transform);
+        score.scoreDuringGame = Add<Text>("Score", gm.inGame.transform);
+        score.combo = Add<ComboUpdater>("Combo", gm.inGame.transform);
+        score.combo.comboLabel = Add<Text>("ComboLabel", score.combo.transform);
+        score.combo.comboMessage = Add<Text>("ComboMessage", score.combo.transform);
 
         gm.debugPanel = Obj("Debug", g);
-        gm.titleCamera = C<Camera>("TitleCamera", g);
+        gm.titleCamera = Add<Camera>("TitleCamera", g);
         gm.amounts = gm.rowThresholds = new int[0];
         gm.lifeVestTaking = 0f;
         gm.difficultyCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
         gm.initialAmount = 5;
         gm.maxPassengersWithNoLV = 2;
-        gm.gameOverMsg = C<Animator>("GameOverMsg", c);
-        gm.startMsg = C<Animator>("StartMsg", c);
+        gm.gameOverMsg = Add<Animator>("GameOverMsg", c);
+        gm.startMsg = Add<Animator>("StartMsg", c);
         gm.launchObjUI = Obj("LauncherImage", c, typeof(Image), typeof(ChangeColor)).GetComponent<ChangeColor>();
         foreach (GameObject root in new[] { cam, target, game, canvas }) root.SetActive(true);
     }

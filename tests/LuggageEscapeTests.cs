@@ -22,16 +22,6 @@ public class LuggageEscapeTests : GameTest
         gm = GameManager.instance;
     }
 
-    static T C<T>(string name, Transform parent) where T : Component { return Obj(name, parent, typeof(T)).GetComponent<T>(); }
-
-    static AudioSource Sound(string name, Transform parent)
-    {
-        var s = C<AudioSource>(name, parent);
-        s.clip = Resources.Load<AudioClip>(name);
-        s.playOnAwake = false;
-        return s;
-    }
-
     /// <summary>The scene: an aisle from z 10 to the exit at 0, seen from above; waves of 3, each with a bag.</summary>
     static void Build()
     {
@@ -109,7 +99,7 @@ public class LuggageEscapeTests : GameTest
         GameObject canvas = Obj("Canvas", null, typeof(LE_ManageUI));
         Transform c = canvas.transform;
         var ui = canvas.GetComponent<LE_ManageUI>();
-        LuggageEscape.Screen Menu(string name) { return C<LuggageEscape.Screen>(name, c); }
+        LuggageEscape.Screen Menu(string name) { return Add<LuggageEscape.Screen>(name, c); }
         ui.startMenu = Menu("Title");
         gm.pause = Menu("Pause");
         gm.inGame = Menu("InGame");
@@ -118,8 +108,8 @@ public class LuggageEscapeTests : GameTest
         ui.pauseButton = Obj("PauseButton", c);
         ui.errorCrossPrefab = Host.Prefab("Cross");
         ui.errorCrossPrefab.AddComponent<ShowErrorCross>();
-        ui.gameOverMessage = C<Text>("GameOverMessage", c);
-        game.GetComponent<ScoreManager>().scoreDuringGame = C<Text>("Score", gm.inGame.transform);
+        ui.gameOverMessage = Add<Text>("GameOverMessage", c);
+        game.GetComponent<ScoreManager>().scoreDuringGame = Add<Text>("Score", gm.inGame.transform);
         foreach (GameObject root in new[] { cam, exit, game, canvas }) root.SetActive(true);
     }
 
