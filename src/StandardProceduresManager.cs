@@ -35,12 +35,9 @@ public class StandardProceduresManager : ProceduresManager
 
     private void OnDestroy()
     {
-        if (Move3DObject.instance)
-        {
-            // Unsubscribes with the same check as Start so a destroyed manager is not called by
-            // later interaction events.
-            Move3DObject.OnChangeInteractionState -= MonitorUserInteraction;
-        }
+        // Unsubscribes even when the Move3DObject went first on a scene change, so a destroyed
+        // manager is not called by later interaction events.
+        Move3DObject.OnChangeInteractionState -= MonitorUserInteraction;
     }
 
     #endregion

@@ -19,8 +19,11 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        // A script that threw or logged an error during the job fails the test, even when the job went on.
+        string[] errors = Host.Errors.ToArray();
         Host.Reset();
         if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        Assert.Empty(errors);
     }
 
     /// <summary>A scene object; see TerminalScene.Obj.</summary>

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class LessonsTests : GameTest, System.IDisposable
+public class LessonsTests : GameTest
 {
     bool lessonScenes = true;
     SafetyTourMenuManager menu;
@@ -30,13 +30,6 @@ public class LessonsTests : GameTest, System.IDisposable
             else if (scene.name != "Terminal" && lessonScenes)
                 BuildLesson(scene.name.Split('_')[0]);
         };
-    }
-
-    /// <summary>The world is dropped without OnDestroy, so the lesson's drag listeners are dropped here.</summary>
-    public new void Dispose()
-    {
-        typeof(Move3DObject).GetField("OnChangeInteractionState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        base.Dispose();
     }
 
     static void Activate(params GameObject[] roots)

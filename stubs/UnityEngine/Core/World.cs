@@ -15,10 +15,18 @@ namespace UnityEngine
         static float fixedAccumulator;
         public static bool InFrame;
 
+        /// <summary>Destroys every object as when the game quits: all scripts get OnDisable, then OnDestroy, while
+        /// every object still stands.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in Objects.ToList()) go.destroyed = true;
-            foreach (GameObject go in Objects) foreach (Component c in go.components) c.destroyed = true;
+            List<MonoBehaviour> scripts = Objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(m => m.awoken && !m.destroyed).ToList();
+            foreach (MonoBehaviour m in scripts.Where(m => m.isActiveAndEnabled).ToList()) Messages.Run(m, "OnDisable");
+            foreach (MonoBehaviour m in scripts) Messages.Run(m, "OnDestroy");
+            foreach (GameObject go in Objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             Objects.Clear();
             known.Clear();
             destroyQueue.Clear();
