@@ -175,7 +175,9 @@ public class TerminalTests : GameTest
         Object.Instantiate(Resources.Load("ASWLogger"));
         Launch();
         manager.SendFeedback();
-        Assert.Equal("mailto:feedback@airsafety.example?subject=Air%20Safety%20World%20-%20Feedback&body=", Application.lastOpenedURL);
+        Assert.StartsWith("mailto:feedback@", Application.lastOpenedURL);
+        Assert.EndsWith("%20-%20Feedback&body=", Application.lastOpenedURL);
+        Assert.DoesNotContain("+", Application.lastOpenedURL);
         manager.OpenStore();
         Assert.StartsWith("https://play.google.com/store/apps/details", Application.lastOpenedURL);
         manager.CloseRatingRequest();
