@@ -39,12 +39,6 @@ public class AeroTests : GameTest
         Object.FindObjectOfType<AeroUI>().ButtonClicked();
     }
 
-    static string Analytics()
-    {
-        DBManager.sendData();
-        return File.ReadAllText(DBManager.FilePath);
-    }
-
     [Fact]
     public void VersionMenuShowsProgressAndExitsToTerminal()
     {

@@ -144,12 +144,6 @@ public class DoorNinjaTests : GameTest
         Host.Frame();
     }
 
-    static string Analytics()
-    {
-        DBManager.sendData();
-        return File.ReadAllText(DBManager.FilePath);
-    }
-
     [Fact]
     public void PlayOpensDoorsScoresAndEndsOnAShutDoor()
     {

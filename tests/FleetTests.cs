@@ -71,8 +71,7 @@ public class FleetTests : FleetTest
         Host.Run(6.1f);
         Assert.Equal(10f, erj.aircraftRoot.localPosition.z, 3);
         Assert.Equal(540, CoinsManager.Coins);
-        DBManager.sendData();
-        Assert.Contains("\"ItemType\":\"Aircraft\",\"ItemName\":\"EMBRAER ERJ-135\",\"CoinsSpent\":1460", System.IO.File.ReadAllText(DBManager.FilePath));
+        Assert.Contains("\"ItemType\":\"Aircraft\",\"ItemName\":\"EMBRAER ERJ-135\",\"CoinsSpent\":1460", Analytics());
 
         Host.Restart();
         Launch();

@@ -48,6 +48,13 @@ public abstract class GameTest : IDisposable
         return s;
     }
 
+    /// <summary>The analytics records written so far, after the queued ones are written.</summary>
+    protected static string Analytics()
+    {
+        DBManager.sendData();
+        return File.Exists(DBManager.FilePath) ? File.ReadAllText(DBManager.FilePath) : "";
+    }
+
     /// <summary>Presses a key for one frame.</summary>
     protected static void Press(KeyCode key)
     {

@@ -130,12 +130,6 @@ public class LaunchVestTests : GameTest
         Host.Run(0.5f);
     }
 
-    static string Analytics()
-    {
-        DBManager.sendData();
-        return File.Exists(DBManager.FilePath) ? File.ReadAllText(DBManager.FilePath) : "";
-    }
-
     [Fact]
     public void AHitWakesAPassengerAndAFullMeterEndsTheRound()
     {

@@ -353,8 +353,7 @@ public class LessonsTests : GameTest
         Assert.Null(GameObject.Find("AIInitialSettings"));
         Assert.False(SafetyCoachLessonSettings.instance);
         Assert.Equal(0, PlayerPrefs.GetInt("SafetyCoachCompletedLessons"));
-        DBManager.sendData();
-        Assert.Contains("\"UserExit\":1", File.ReadAllText(DBManager.FilePath));
+        Assert.Contains("\"UserExit\":1", Analytics());
     }
 
     [Theory]

@@ -127,12 +127,6 @@ public class LuggageEscapeTests : GameTest
         return Object.FindObjectsOfType<MyAICharacterControl>();
     }
 
-    static string Analytics()
-    {
-        DBManager.sendData();
-        return File.ReadAllText(DBManager.FilePath);
-    }
-
     [Fact]
     public void TapsCorrectOrErrAndTheThirdErrorEndsTheRound()
     {

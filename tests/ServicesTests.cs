@@ -111,8 +111,7 @@ public class ServicesTests : GameTest
         CoinsManager.Sub(0, AirSafetyWorldLogger.AcquirableItemType.Livery, "Free");
         CoinsManager.Add(0, AirSafetyWorldLogger.CoinSource.SafetyCoach);
         Assert.Equal(1800, CoinsManager.Coins);
-        DBManager.sendData();
-        string log = File.ReadAllText(DBManager.FilePath);
+        string log = Analytics();
         Assert.Contains("\"Source\":\"DoorNinja\",\"Amount\":300", log);
         Assert.Contains("\"Source\":\"SafetyCoach\",\"Amount\":0", log);
         Assert.Contains("\"ItemName\":\"A320\",\"CoinsSpent\":500", log);
@@ -134,8 +133,7 @@ public class ServicesTests : GameTest
         logger.StopDoorNinjaSession(3, "", 1500, false, false, true, true);
         Assert.Equal(30 * 60 + 1, PlayerPrefs.GetFloat("TotalAppUsage"), 0);
         Assert.Equal(6f, PlayerPrefs.GetFloat("MiniGamesUsage"), 0);
-        DBManager.sendData();
-        string log = File.ReadAllText(DBManager.FilePath);
+        string log = Analytics();
         Assert.Contains("\"table\":\"DeviceProfile\"", log);
         Assert.Contains("\"table\":\"DoorNinjaSession\"", log);
         SceneManager.sceneLoaded += (scene, mode) => TerminalScene.Build();

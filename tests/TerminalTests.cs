@@ -181,8 +181,7 @@ public class TerminalTests : GameTest
         manager.OpenStore();
         Assert.StartsWith("https://play.google.com/store/apps/details", Application.lastOpenedURL);
         manager.CloseRatingRequest();
-        DBManager.sendData();
-        string log = System.IO.File.ReadAllText(DBManager.FilePath);
+        string log = Analytics();
         foreach (int answer in new[] { 0, 1, 2 })
             Assert.Contains("\"table\":\"RateFeedbackEvent\",\"record\":{\"DeviceID\":\"" + PlayerPrefs.GetString("DeviceID"), log);
         Assert.Contains("\"Minutes\":40,\"Answer\":2", log);
