@@ -41,7 +41,7 @@ public class LuggageEscapeTests : GameTest
         body.radius = 0.3f;
         passenger.AddComponent<Animator>().runtimeAnimatorController = moves;
         passenger.AddComponent<NavMeshAgent>();
-        passenger.AddComponent<ThirdPersonCharacter>();
+        passenger.AddComponent<LE_characterSpeedManager>().tpc = passenger.AddComponent<ThirdPersonCharacter>();
         passenger.AddComponent<SkinnedMeshRenderer>();
         var dress = passenger.AddComponent<LE_DressUp>();
         dress.dresses = new Texture[] { new Texture2D() };
@@ -95,6 +95,8 @@ public class LuggageEscapeTests : GameTest
         gm.waveInterval = 100f;
         gm.seatRunawayChance = gm.stillRunawayChance = 0f;
         gm.luggageChance = 1f;
+        gm.waveLights = new[] { Add<LE_Colorize>("WaveLight", g) };
+        gm.waveLights[0].gameObject.AddComponent<MeshRenderer>();
 
         GameObject canvas = Obj("Canvas", null, typeof(LE_ManageUI));
         Transform c = canvas.transform;
@@ -224,5 +226,32 @@ public class LuggageEscapeTests : GameTest
         Host.Run(6f);
         Assert.Equal(1, ScoreManager.instance.stillPassengersErrors);
         Assert.All(Walking(), p => Assert.Equal(1f, p.walkingSpeed));
+    }
+
+    [Fact]
+    public void LaterWavesWalkFasterPooledPassengersTakeNewRolesAndNoneIsSentAfterGameOver()
+    {
+        gm.luggageChance = 0f;
+        gm.passengersPerWave = 1;
+        gm.waveInterval = 1f;
+        gm.PlayGame();
+        Host.Run(0.5f);
+        MyAICharacterControl first = Walking().Single();
+        Assert.True(Host.RunUntil(() => Walking().Length == 2, 5f));
+        Host.Run(0.5f);
+        MyAICharacterControl second = Walking().Single(p => p != first);
+        Assert.True(second.agent.speed > first.agent.speed);
+
+        Assert.True(Host.RunUntil(() => !first.gameObject.activeSelf, 15f));
+        gm.seatRunawayChance = 1f;
+        Assert.True(Host.RunUntil(() => first.gameObject.activeSelf, 5f));
+        Host.Run(1f);
+        Assert.True(first.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("JumpOnSeats"));
+
+        // A long wave, still being sent when the round ends.
+        gm.passengersPerWave = 100;
+        gm.GameOver(0f);
+        MyAICharacterControl[] walking = Walking();
+        Assert.False(Host.RunUntil(() => Walking().Except(walking).Any(), 5f));
     }
 }

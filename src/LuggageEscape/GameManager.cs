@@ -5,8 +5,9 @@ using UnityEngine.SceneManagement;
 namespace LuggageEscape
 {
     /// <summary>
-    /// Drives the round: sends waves of evacuating passengers from the pool with their roles,
-    /// counts errors against the lives, and switches screens between states.
+    /// Drives the round: sends waves of evacuating passengers from the pool with their roles, each
+    /// wave faster and the wave lights nearer their last colour, counts errors against the lives,
+    /// and switches screens between states.
     /// </summary>
     public class GameManager : MonoBehaviour
     {
@@ -34,6 +35,12 @@ namespace LuggageEscape
         public float waveInterval = 10f;
         [Range(0f, 1f)]
         public float seatRunawayChance = 0.2f, luggageChance = 0.4f, stillRunawayChance = 0.1f;
+        [Tooltip("Each wave's passengers walk this much faster than the wave before")]
+        public float speedIncreasePerWave = 0.1f;
+        [Tooltip("Lights that turn from their default colour to the last wave colour as the waves go on")]
+        public LE_Colorize[] waveLights = new LE_Colorize[0];
+        public Color lastWaveColor = Color.red;
+        public int wavesToLastColor = 5;
 
         public Screen pause, inGame, gameOver;
 
@@ -64,10 +71,12 @@ namespace LuggageEscape
 
         IEnumerator SendWaves()
         {
-            while (currentState != State.GameOver)
+            for (int wave = 0; currentState != State.GameOver; wave++)
             {
                 LE_ManageAudio.instance.WaveApproaching();
-                for (int i = 0; i < passengersPerWave; i++)
+                foreach (LE_Colorize light in waveLights)
+                    light.SetColor(Color.Lerp(light.defaultColor, lastWaveColor, (float)wave / wavesToLastColor), waveInterval);
+                for (int i = 0; i < passengersPerWave && currentState != State.GameOver; i++)
                 {
                     bool onSeats = Random.value < seatRunawayChance;
                     GameObject passenger = ObjectPooler.instance.GetPooledPassenger();
@@ -75,6 +84,7 @@ namespace LuggageEscape
                     passenger.transform.rotation = start.rotation;
                     // One frame, so that a new passenger has started before it gets its role.
                     yield return null;
+                    passenger.GetComponent<LE_characterSpeedManager>().UpdateSpeed(1f + wave * speedIncreasePerWave);
                     MyAICharacterControl ai = passenger.GetComponent<MyAICharacterControl>();
                     ai.SetTarget(targets[Random.Range(0, targets.Length)]);
                     if (onSeats)
@@ -143,6 +153,7 @@ namespace LuggageEscape
             if (currentState != State.Game)
                 return;
             currentState = State.GameOver;
+            FindObjectOfType<ManageControls>().StopCoroutines();
             LE_ManageUI.instance.DisablePauseButton();
             StartCoroutine(GameOverCoroutine(delay));
         }

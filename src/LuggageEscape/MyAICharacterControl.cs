@@ -54,7 +54,7 @@ namespace LuggageEscape
             {
                 if (target != null) agent.SetDestination(target.position);
 
-                agent.speed = walkingSpeed;
+                agent.speed = walkingSpeed * character.m_MoveSpeedMultiplier;
 
                 // Inside the stopping distance the character is fed zero movement, so its
                 // animation goes idle.

@@ -25,7 +25,6 @@ namespace UnityEngine.AI
         public float stoppingDistance;
         public bool updatePosition = true;
         public bool updateRotation = true;
-        public bool isStopped;
         Vector3 target;
         bool hasPath;
 
@@ -45,7 +44,7 @@ namespace UnityEngine.AI
         {
             get
             {
-                if (!hasPath || isStopped || remainingDistance <= Mathf.Max(stoppingDistance, 1e-3f)) return Vector3.zero;
+                if (!hasPath || remainingDistance <= Mathf.Max(stoppingDistance, 1e-3f)) return Vector3.zero;
                 return (target - transform.position).normalized * speed;
             }
         }

@@ -3,6 +3,7 @@
 // transitions, a state's end leads to its next state, and its StateMachineBehaviours are called as Unity calls them.
 // Without a table a trigger, Play or CrossFade enters the state of that name. After each update the scripts on the
 // same object get OnAnimatorMove (with the state's root motion) and OnAnimatorIK. IK is not solved.
+// An object deactivated and activated again starts from the default state, as in Unity.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -20,7 +21,7 @@ namespace UnityEngine
         readonly Dictionary<RuntimeAnimatorController.State, List<StateMachineBehaviour>> ownBehaviours = new Dictionary<RuntimeAnimatorController.State, List<StateMachineBehaviour>>();
         string state;
         float stateTime;
-        bool initialized;
+        bool initialized, rebindOnEnable;
 
         public float speed = 1f;
         public bool applyRootMotion;
@@ -68,6 +69,16 @@ namespace UnityEngine
             if (initialized) return;
             initialized = true;
             Enter(m_Controller != null ? m_Controller.entryState : "");
+        }
+
+        /// <summary>As in Unity, an Animator whose object was deactivated starts again from its default state with
+        /// default parameters when the object is activated; disabling the component alone keeps its state.</summary>
+        internal override void EngineDisable() { rebindOnEnable = enabled; }
+
+        internal override void EngineEnable()
+        {
+            if (rebindOnEnable) Rebind();
+            rebindOnEnable = false;
         }
 
         public void Rebind()
@@ -179,8 +190,7 @@ namespace UnityEngine
             if (s != null && s.next != null && stateTime >= s.length) Enter(s.next);
             else if (s != null) foreach (StateMachineBehaviour b in Behaviours(s).ToList()) b.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0);
             s = Current;
-            float move = s != null && s.speedParameter != null ? GetFloat(s.speedParameter) : 1f;
-            deltaPosition = s != null ? transform.rotation * (s.velocity * move * dt) : Vector3.zero;
+            deltaPosition = s != null ? transform.rotation * (s.velocity * dt) : Vector3.zero;
             deltaRotation = Quaternion.Euler(0f, s != null && s.turnParameter != null ? GetFloat(s.turnParameter) * dt : 0f, 0f);
             bool moved = false;
             foreach (Component c in gameObject.components.ToList())

@@ -17,9 +17,8 @@ namespace UnityEngine
             public float length = 1f;
             /// <summary>The state entered when this one ends (normalizedTime 1), or null to stay (looping).</summary>
             public string next;
-            /// <summary>Root motion in local space per second, times the speed parameter when one is named.</summary>
+            /// <summary>Root motion in local space per second.</summary>
             public Vector3 velocity;
-            public string speedParameter;
             /// <summary>Root turn about the up axis, in degrees per second given by this float parameter.</summary>
             public string turnParameter;
             public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();

@@ -28,9 +28,6 @@ namespace UnityEngine
         float startedAt = -1f;
         float delay;
 
-        /// <summary>The clips started by PlayOneShot, newest last (a host can read what was heard).</summary>
-        public readonly List<AudioClip> oneShots = new List<AudioClip>();
-
         public AudioClip clip
         {
             get { return m_Clip; }
@@ -87,9 +84,9 @@ namespace UnityEngine
             pausedAt = -1f;
         }
 
-        public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
+        public void PlayOneShot(AudioClip clip) { }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale) { oneShots.Add(clip); }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
         /// <summary>Silence: nothing is mixed here.</summary>
         public void GetOutputData(float[] samples, int channel) { System.Array.Clear(samples, 0, samples.Length); }

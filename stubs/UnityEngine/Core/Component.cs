@@ -31,7 +31,7 @@ namespace UnityEngine
             set { gameObjectRef.name = value; }
         }
 
-        public bool CompareTag(string tag) { return gameObjectRef.CompareTag(tag); }
+        internal bool CompareTag(string tag) { return gameObjectRef.CompareTag(tag); }
 
         public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
@@ -98,8 +98,5 @@ namespace UnityEngine
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
         public void Invoke(string methodName, float time) { Coroutines.Invoke(this, methodName, time, -1f); }
-        public void CancelInvoke() { Coroutines.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Coroutines.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Coroutines.IsInvoking(this, methodName); }
     }
 }

@@ -173,15 +173,5 @@ namespace UnityEngine
         {
             invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + time, repeat = repeat });
         }
-
-        public static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        }
-
-        public static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
-        }
     }
 }

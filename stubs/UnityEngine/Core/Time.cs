@@ -5,14 +5,13 @@ namespace UnityEngine
     {
         internal static float frameDelta, frameUnscaledDelta, levelLoadTime, fixedTimeNow;
         internal static bool inFixedStep;
+        internal const float maximumDeltaTime = 0.3333333f;
 
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
         public static float unscaledDeltaTime { get { return frameUnscaledDelta; } }
@@ -20,7 +19,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = unscaledTime = realtimeSinceStartup = levelLoadTime = fixedTimeNow = 0f;
+            time = realtimeSinceStartup = levelLoadTime = fixedTimeNow = 0f;
             frameDelta = frameUnscaledDelta = 0f;
             frameCount = 0;
             timeScale = 1f;
@@ -33,7 +32,6 @@ namespace UnityEngine
             frameUnscaledDelta = unscaled;
             frameDelta = Mathf.Min(unscaled, maximumDeltaTime) * timeScale;
             time += frameDelta;
-            unscaledTime += unscaled;
             realtimeSinceStartup += unscaled;
             frameCount++;
         }

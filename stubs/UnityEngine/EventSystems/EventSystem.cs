@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.EventSystems: the current EventSystem with the selected object and whether the pointer
-// is over UI (which the host sets), pointer event data and the handler interfaces that a host calls on a click.
+// Stand-in for UnityEngine.EventSystems: the current EventSystem with the selected object, pointer event data and
+// the handler interfaces that a host calls on a click. Nothing is drawn, so the pointer is never over UI.
 namespace UnityEngine.EventSystems
 {
     public class PointerEventData
@@ -18,9 +18,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject { get; private set; }
 
-        /// <summary>Set by the host: whether the pointer is over a UI element this frame.</summary>
-        public bool pointerOverUI;
-
         internal override void EngineEnable() { current = this; }
 
         internal override void EngineDisable()
@@ -30,8 +27,8 @@ namespace UnityEngine.EventSystems
 
         public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 
-        public bool IsPointerOverGameObject() { return pointerOverUI; }
+        public bool IsPointerOverGameObject() { return false; }
 
-        public bool IsPointerOverGameObject(int pointerId) { return pointerOverUI; }
+        public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: the delegates and events that buttons and sliders invoke. A copied object
+// Stand-in for UnityEngine.Events: the delegates, and the event that buttons invoke. A copied object
 // (Instantiate) gets its own event with the same listeners.
 using System;
 using System.Collections.Generic;
@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
@@ -14,18 +13,6 @@ namespace UnityEngine.Events
     {
         [SerializeField] List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0>
-    {
-        [SerializeField] List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
     }
 }

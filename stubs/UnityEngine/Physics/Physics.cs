@@ -116,10 +116,8 @@ namespace UnityEngine
                 if (a && b) b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
                 return;
             }
-            Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-            Vector3 relative = (ra != null ? ra.velocity : Vector3.zero) - (rb != null ? rb.velocity : Vector3.zero);
-            a.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = b, relativeVelocity = relative }, SendMessageOptions.DontRequireReceiver);
-            if (a && b) b.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = a, relativeVelocity = -relative }, SendMessageOptions.DontRequireReceiver);
+            a.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = b }, SendMessageOptions.DontRequireReceiver);
+            if (a && b) b.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = a }, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

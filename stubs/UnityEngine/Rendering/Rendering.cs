@@ -127,12 +127,6 @@ namespace UnityEngine
             set { m_Materials = value; }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return m_Materials; }
-            set { m_Materials = value; }
-        }
-
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI: the widgets keep what the scripts set; a host clicks a Button by invoking onClick,
-// moves a Slider through value (which raises onValueChanged). Nothing is drawn.
+// sets a Slider's value within its range. Nothing is drawn.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -46,25 +46,14 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [System.Serializable] public class SliderEvent : UnityEvent<float> { }
-
         [SerializeField] float m_Value;
         public float minValue;
         public float maxValue = 1f;
-        public bool wholeNumbers;
-        public SliderEvent onValueChanged = new SliderEvent();
 
         public float value
         {
             get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
-                if (v == m_Value) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
+            set { m_Value = Mathf.Clamp(value, minValue, maxValue); }
         }
     }
 }
