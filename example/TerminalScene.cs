@@ -42,8 +42,9 @@ public static class TerminalScene
         GameObject camera = Obj("Main Camera", null, typeof(Camera), typeof(CameraController));
         camera.tag = "MainCamera";
         GameObject places = Obj("CameraPlaces", null);
-        foreach (string place in new[] { "Default", "Selection", "Airport" })
-            Obj(place, places.transform, typeof(CameraPlace)).transform.position = new Vector3(place.Length, 1.7f, -5f);
+        // Apart from each other; from "Selection" the trainer figures are in view.
+        foreach (var (place, x, z) in new[] { ("Default", -20f, -15f), ("Selection", 0f, -5f), ("Airport", 20f, -15f) })
+            Obj(place, places.transform, typeof(CameraPlace)).transform.position = new Vector3(x, 1.7f, z);
         GameObject events = Obj("EventSystem", null, typeof(EventSystem));
 
         GameObject canvas = Obj("Canvas", null, typeof(AudioSource), typeof(MainMenuManager), typeof(SFXManager));

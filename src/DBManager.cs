@@ -1,14 +1,20 @@
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Analytics storage on the device: saveData queues a record, sendData appends the queued records
-/// to a file under the persistent data path, one JSON line per record.
+/// Analytics storage on the device: saveData queues a record in a file under the persistent data
+/// path, so that a quit loses none, and sendData appends the queued records to the analytics file,
+/// one JSON line per record.
 /// </summary>
 public static class DBManager
 {
-    static readonly List<string> queue = new List<string>();
+    static string QueuePath
+    {
+        get
+        {
+            return Path.Combine(Application.persistentDataPath, "analytics-queue.jsonl");
+        }
+    }
 
     public static string FilePath
     {
@@ -20,7 +26,8 @@ public static class DBManager
 
     public static void saveData(string table, JSONObject record)
     {
-        queue.Add("{\"table\":\"" + table + "\",\"record\":" + record + "}");
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.AppendAllLines(QueuePath, new[] { "{\"table\":\"" + table + "\",\"record\":" + record + "}" });
     }
 
     public static void sendData()
@@ -31,12 +38,11 @@ public static class DBManager
             PlayerPrefs.SetString("DeviceID", System.Guid.NewGuid().ToString());
             PlayerPrefs.Save();
         }
-        if (queue.Count == 0)
+        if (!File.Exists(QueuePath))
         {
             return;
         }
-        Directory.CreateDirectory(Application.persistentDataPath);
-        File.AppendAllLines(FilePath, queue);
-        queue.Clear();
+        File.AppendAllText(FilePath, File.ReadAllText(QueuePath));
+        File.Delete(QueuePath);
     }
 }

@@ -132,7 +132,8 @@ public static class AeroScene
         m.AddComponent<AeroPassengerClick>();
         const string spine = "Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/";
         const string hand = spine + "Bip001 R Clavicle/Bip001 R UpperArm/Bip001 R Forearm/Bip001 R Hand/";
-        All(m.transform, spine + "LifeVest " + hand + "LifeVest", typeof(SkinnedMeshRenderer));
+        At(m.transform, spine + "LifeVest", typeof(SkinnedMeshRenderer));
+        At(m.transform, hand + "LifeVest", typeof(SkinnedMeshRenderer));
         At(m.transform, hand + "LifeVest_Pouch", typeof(MeshRenderer));
         GameObject bag = At(m.transform, hand + "LuggageHorizontal", typeof(BoxCollider), typeof(MeshRenderer), typeof(AeroLuggageClick));
         bag.GetComponent<Collider>().enabled = false;

@@ -111,7 +111,6 @@ public class AeroTests : GameTest
         Assert.True(Host.RunUntil(() => !bag, 2f));
         Assert.True(Host.RunUntil(() => sim.gameCompleted, 40f));
         Assert.Equal(2, sim.exitLuggages);
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]

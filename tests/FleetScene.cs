@@ -117,7 +117,7 @@ static class FleetScene
         hangar.outSphere = Child("Out", hangar);
         hangar.rotationSkew = hangar.forwardSkew = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
 
-        GameObject managers = Obj("Managers", null, typeof(EventSystem), typeof(AircraftDefinitions), typeof(MyFleet.InteractionManager), typeof(ViewpointController),
+        GameObject managers = Obj("Managers", null, typeof(EventSystem), typeof(AircraftDefinitions), typeof(MyFleet.InteractionManager),
             typeof(FadeToBlack), typeof(SaveManager), typeof(OnlineTimeManager), typeof(CameraManager), typeof(FleetManager), typeof(ConditionSwitcher));
         managers.GetComponent<AircraftDefinitions>().aircraftSprites = new Sprite[28];
         managers.GetComponent<CameraManager>().defaultPlace = home;
@@ -182,7 +182,8 @@ static class FleetScene
         atc.toggleShowFlightButton = Add<Text>("Show", atc);
         atc.worldMenu = Fill(Add<Menu>("World", c));
 
-        foreach (Component root in new Component[] { camera, places, managers.transform, menus, animation, earth, atc }) root.gameObject.SetActive(true);
+        var viewpoint = Add<ViewpointController>("Viewpoint", null);
+        foreach (Component root in new Component[] { camera, places, managers.transform, viewpoint, menus, animation, earth, atc }) root.gameObject.SetActive(true);
         foreach (var d in AircraftDefinitions.instance.AircraftList.Where(d => d != null)) Prefab(d);
     }
 }

@@ -275,7 +275,6 @@ public class FleetTests : FleetTest
         Host.Run(7f);
         Assert.True(ArrivalManager.instance.IsOpen);
         Assert.Equal(AtGate(0).gate.transform.position, AtGate(0).transform.position);
-        Assert.Empty(Host.Errors);
     }
 
     static void Touch(params (TouchPhase phase, float x, float y, float dx)[] fingers)

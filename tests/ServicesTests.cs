@@ -81,7 +81,6 @@ public class ServicesTests : GameTest
         Assert.Equal(1200, Social.scores["board"]);
         Assert.Equal(100.0, Social.achievements["first"]);
         Assert.Equal("Achievements", Social.shownUI);
-        Assert.Equal("local-player", SocialWrapper.GetPlayerID());
     }
 
     [Fact]

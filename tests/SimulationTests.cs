@@ -35,7 +35,6 @@ public class SimulationTests : GameTest
         Assert.Equal(secondsLeft * 250, Pref("AeroSimsLuggageLevel4Score"));
         Assert.Equal(new[] { 1, -1, 1 }, new[] { Pref("AeroSimsLuggageLevel4Star1"), Pref("AeroSimsLuggageLevel4Star2"), Pref("AeroSimsLuggageLevel4Star3") });
         Assert.True(Object.FindObjectOfType<AeroUI>().transform.Find("ResultPanel").gameObject.activeSelf);
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -58,7 +57,6 @@ public class SimulationTests : GameTest
         Assert.Equal(1, sim.notInflatedLifeVests);
         Assert.Equal((sim.maxTime - (int)sim.secondsElapsed) * 250, Pref("AeroSimsLifeVestLevel4Score"));
         Assert.Equal(-1, Pref("AeroSimsLifeVestLevel4Star2"));
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]

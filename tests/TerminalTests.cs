@@ -1,4 +1,6 @@
 // The Terminal scene's jobs: start, trainer choice, lesson choice, menus, rating answers, drag of a handle.
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using Terminal;
 using UnityEngine;
@@ -69,7 +71,11 @@ public class TerminalTests : GameTest
         manager.ShowMenu(manager.lessonPanel);
         Host.Run(2f);
         Transform female = GameObject.Find("FemaleTrainer").transform;
-        Host.Mouse(Camera.main.WorldToScreenPoint(female.position + Vector3.up), 0, true);
+        Vector3 figure = Camera.main.WorldToScreenPoint(female.position + Vector3.up);
+        Assert.True(figure.z > 0f);
+        Assert.InRange(figure.x, 0f, Screen.width);
+        Assert.InRange(figure.y, 0f, Screen.height);
+        Host.Mouse(figure, 0, true);
         Host.Run(0.1f);
         Assert.Equal(1, PlayerPrefs.GetInt("GenderSelected"));
         Assert.Equal("Female", SafetyCoachLessonSettings.instance.demonstratorGender);
@@ -150,8 +156,13 @@ public class TerminalTests : GameTest
         manager.ShowMenu(manager.main);
         Assert.False(button.lockImage.activeSelf);
         button.OnPointerClick(null);
+        Host.Run(0.5f);
+        CanvasGroup cover = UIManager.FadeLoading.Instance.GetComponent<CanvasGroup>();
+        Assert.InRange(cover.alpha, 0.3f, 0.7f);
+        Assert.Equal(Color.black, cover.GetComponent<Image>().color);
         Host.Run(2f);
         Assert.Equal("MyFleet", SceneManager.GetActiveScene().name);
+        Assert.Equal(0f, cover.alpha);
     }
 
     [Fact]
@@ -181,14 +192,15 @@ public class TerminalTests : GameTest
         manager.OpenStore();
         Assert.StartsWith("https://play.google.com/store/apps/details", Application.lastOpenedURL);
         manager.CloseRatingRequest();
-        string log = Analytics();
-        foreach (int answer in new[] { 0, 1, 2 })
-            Assert.Contains("\"table\":\"RateFeedbackEvent\",\"record\":{\"DeviceID\":\"" + PlayerPrefs.GetString("DeviceID"), log);
-        Assert.Contains("\"Minutes\":40,\"Answer\":2", log);
         manager.OpenMoreGames();
         Assert.StartsWith("http://apps.", Application.lastOpenedURL);
         manager.QuitApplication();
         Assert.True(Application.quitRequested);
+        // The answers are kept on the device through the quit, and written at the next send.
+        Assert.Contains("\"Minutes\":40,\"Answer\":2", string.Concat(Directory.GetFiles(dataPath).Select(File.ReadAllText)));
+        string log = Analytics();
+        foreach (int answer in new[] { 0, 1, 2 })
+            Assert.Contains(log.Split('\n'), record => record.StartsWith("{\"table\":\"RateFeedbackEvent\",\"record\":{\"DeviceID\":\"" + PlayerPrefs.GetString("DeviceID") + "\"") && record.Contains("\"Minutes\":40,\"Answer\":" + answer + ","));
     }
 
     [Fact]

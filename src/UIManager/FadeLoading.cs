@@ -1,13 +1,14 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace UIManager
 {
     /// <summary>
-    /// The black cover that hides scene loads. It creates itself when first asked for, survives
-    /// loads, and fades back in by itself once a scene has loaded, since the objects that asked
-    /// for the fade out are gone by then.
+    /// The black cover that hides scene loads: a black image on a canvas over everything. It
+    /// creates itself when first asked for, survives loads, and fades back in by itself once a
+    /// scene has loaded, since the objects that asked for the fade out are gone by then.
     /// </summary>
     public class FadeLoading : FadeToBlack
     {
@@ -29,6 +30,11 @@ namespace UIManager
         {
             instance = this;
             DontDestroyOnLoad(gameObject);
+            Canvas canvas = gameObject.AddComponent<Canvas>();
+            canvas.renderMode = RenderMode.ScreenSpaceOverlay;
+            canvas.sortingOrder = short.MaxValue;
+            gameObject.AddComponent<Image>().color = Color.black;
+            GetComponent<CanvasGroup>().alpha = alpha;
             SceneManager.sceneLoaded += OnSceneLoaded;
         }
 

@@ -4,9 +4,10 @@ using UnityEngine;
 namespace UIManager
 {
     /// <summary>
-    /// Fades the scene's black cover in and out. Out and In can be yielded on, and start their own
-    /// coroutine, so they also work when called without waiting.
+    /// Fades the scene's black cover in and out through the CanvasGroup on its object. Out and In can
+    /// be yielded on, and start their own coroutine, so they also work when called without waiting.
     /// </summary>
+    [RequireComponent(typeof(CanvasGroup))]
     public class FadeToBlack : MonoBehaviour
     {
         public static FadeToBlack instance;
@@ -51,14 +52,15 @@ namespace UIManager
 
         IEnumerator Fade(float target, float duration)
         {
+            CanvasGroup cover = GetComponent<CanvasGroup>();
             float from = alpha;
             // Real time, so a fade also runs while the game is paused.
             for (float t = 0f; t < duration; t += Time.unscaledDeltaTime)
             {
-                alpha = Mathf.Lerp(from, target, t / duration);
+                cover.alpha = alpha = Mathf.Lerp(from, target, t / duration);
                 yield return null;
             }
-            alpha = target;
+            cover.alpha = alpha = target;
         }
     }
 }

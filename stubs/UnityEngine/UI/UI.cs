@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI: the widgets keep what the scripts set; a host clicks a Button by invoking onClick,
-// sets a Slider's value within its range. Nothing is drawn.
+// Stand-in for UnityEngine.UI, Canvas and CanvasGroup: the widgets keep what the scripts set; a host clicks a
+// Button by invoking onClick, sets a Slider's value within its range. Nothing is drawn.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -60,6 +60,15 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
+    public enum RenderMode { ScreenSpaceOverlay }
+
+    /// <summary>Where UI is drawn; nothing is, so it only keeps what the scripts set.</summary>
+    public class Canvas : Behaviour
+    {
+        public RenderMode renderMode;
+        public int sortingOrder;
+    }
+
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
