@@ -58,7 +58,7 @@ namespace UnityEngine
             set { tagName = value; }
         }
 
-        public bool CompareTag(string tag) { return tagName == tag; }
+        internal bool CompareTag(string tag) { return tagName == tag; }
 
         public bool activeSelf { get { return activeSelfState; } }
 
