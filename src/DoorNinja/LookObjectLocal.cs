@@ -52,7 +52,7 @@ namespace DoorNinja
         /// </summary>
         public static float SignedAngle(Vector3 vectorA, Vector3 vectorB, Vector3 normal)
         {
-            float angle = Mathf.Acos(Vector3.Dot(vectorA.normalized, vectorB.normalized));
+            float angle = Mathf.Acos(Mathf.Clamp(Vector3.Dot(vectorA.normalized, vectorB.normalized), -1f, 1f));
             Vector3 cross = Vector3.Cross(vectorA, vectorB);
             if(Vector3.Dot(normal, cross) < 0)
                 angle = -angle;
