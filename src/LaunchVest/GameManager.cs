@@ -408,7 +408,7 @@ namespace LaunchVest
                     LaunchVestUIManager.instance.ShowObjCountIncrement("MAX!");
                 // If the stock was empty before this gain, the launcher may be empty, so one is
                 // drawn now unless one is held; that draw spends one of the gained objects.
-                if (wakeUpObjectCount - n == 0)
+                if (wakeUpObjectCount - n <= 0)
                     LaunchObject.instance.InstantiateObject();
             }
 

@@ -110,7 +110,7 @@ namespace LaunchVest
             {
                 if (hit.transform.tag == "Wake Up Obj")
                 {
-                    if (obj != null)
+                    if (obj != null && hit.transform == obj.transform)
                     {
                         // Keeps the screen offset between the touch and the object's center, so
                         // the object does not jump to the finger while dragging.
