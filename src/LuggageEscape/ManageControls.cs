@@ -132,6 +132,7 @@ namespace LuggageEscape
             // Retagging makes this passenger count like a normal runaway when it reaches the exit
             // trigger.
             runaway.tag = "LuggageRunaway";
+            runaway.layer = 20;
         }
 
         /// <summary>
