@@ -71,6 +71,7 @@ namespace Terminal
             isEnabled = value;
             if (value)
             {
+                StopAllCoroutines();
                 selectionCircle.gameObject.SetActive(true);
                 SetAgent(PlayerPrefs.GetInt("GenderSelected", 0));
             }
