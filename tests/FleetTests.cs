@@ -214,6 +214,8 @@ public class FleetTests : FleetTest
         Host.Mouse(new Vector3(110f, 10f), 0, true);
         Host.Run(0.1f);
         Host.Mouse(new Vector3(110f, 10f), 0, false);
+        Host.Frame(0.01f);
+        Assert.False(LetterSelection.instance.inInteraction);
         int l = DepartureManager.instance.lettersIndex[11];
         Assert.Equal(70f * l, DepartureManager.instance.contentRect.localPosition.y, 3);
         Assert.StartsWith("L", DepartureManager.instance.firstButton.parent.GetChild(l).GetComponent<DestinationButton>().cityLabel.text);
@@ -383,6 +385,7 @@ public class FleetTests : FleetTest
         WaitForTime();
         Host.Frame();
         Assert.False(ArrivalManager.instance.deniedPanel.activeSelf);
+        Assert.True(Slot(0).timeLeftLabel.gameObject.activeSelf);
         Assert.Equal("2h 00m 00s", Slot(0).timeLeftLabel.text);
     }
 }

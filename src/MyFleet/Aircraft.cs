@@ -82,7 +82,7 @@ namespace MyFleet
             // Each aircraft's in-progress flight is saved under its GameObject name, so the name
             // must stay unique and unchanged across sessions.
             string flightString = PlayerPrefs.GetString(name + "_InFlight", string.Empty);
-            if (flightString != string.Empty)
+            if (flightString != string.Empty && Application.isPlaying)
             {
                 ArrivalManager.Flight receivedFlight = JsonUtility.FromJson<ArrivalManager.Flight>(flightString);
                 // The saved JSON only keeps the arrival time as a string, so the DateTime is

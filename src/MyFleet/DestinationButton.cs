@@ -78,6 +78,10 @@ namespace MyFleet
             {
                 thisButton = GetComponent<Button>();
             }
+            if (!canvas)
+            {
+                canvas = GetComponent<CanvasGroup>();
+            }
 
             thisButton.interactable = value;
             // Disabled rows are shown at 30% opacity.
