@@ -276,7 +276,12 @@ namespace MyFleet
 			// begins at once.
 			yield return new WaitForSeconds(delay - 3);
 			if (this.schreechAnim != null)
+			{
 				StopCoroutine(this.schreechAnim);
+				leftScreech.GetComponent<ParticleSystem>().enableEmission = false;
+				rightScreech.GetComponent<ParticleSystem>().enableEmission = false;
+				this.screechSound.Stop();
+			}
 
 			// Everything from here runs behind a black screen, so the aircraft can be moved back
 			// to its gate and its state changed without being seen.

@@ -98,6 +98,14 @@ namespace MyFleet
 			}
 		}
 
+		void OnDestroy(){
+			// Only play mode makes the per-instance material copies.
+			if(initialized){
+				Destroy(fuselageMaterial);
+				Destroy(stickerMaterial);
+			}
+		}
+
 		public void Retire(){
 			PlayerPrefs.DeleteKey(name+"_Mat");
 		}

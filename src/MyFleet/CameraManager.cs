@@ -44,6 +44,7 @@ namespace MyFleet {
 			if(actualPlace!=targetPlace){
 				// Stops a glide in progress so two coroutines never drive the camera.
 				StopAllCoroutines();
+				inMotion=false;
 				if(immediate){
 					mainCamera.position=targetPlace.transform.position;
 					mainCamera.rotation=targetPlace.transform.rotation;

@@ -25,9 +25,8 @@ namespace MyFleet {
 		public void Ask(string text, Action<bool> userResponse, int moneyBack=0) {
 			MyFleetMenuManager.instance.ShowAdditionalMenu(this);
 			SetLabel(text);
-			// Handlers are added, then cleared after the first answer, so each Ask receives one
-			// reply.
-			toCall += userResponse;
+			// A new question replaces any unanswered one, so each answer reaches one handler.
+			toCall = userResponse;
 			responseGiven = false;
 			// A moneyBack of zero hides the coin line entirely.
 			if(moneyBack!=0) {
