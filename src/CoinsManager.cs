@@ -88,15 +88,17 @@ public class CoinsManager : MonoBehaviour {
 	private static void AddValue(int value,bool enableSound=false){
 		if(!instance)
 			Init();
-		// The real balance is saved at once. Only the display animates.
+		// The real balance is saved at once. Only the display animates, from the balance before this
+		// change; an animation still running gives way to it.
 		instance.coins+=value;
 		PlayerPrefs.SetInt("Coins",instance.coins);
 		PlayerPrefs.Save();
+		instance.StopAllCoroutines();
 		instance.StartCoroutine(instance.SetCashAnim(value,0,enableSound));
 	}
 	
 	private IEnumerator SetCashAnim(int value,float delay=0,bool enableSound=true){
-		var startValue=visualizedCoins;
+		var startValue=coins-value;
 		var endValue=startValue+value;
 		yield return new WaitForSeconds(delay);
 		

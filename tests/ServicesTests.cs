@@ -107,9 +107,13 @@ public class ServicesTests : GameTest
         Assert.Equal(2300, CoinsManager.VisualizedCoins);
         Assert.Equal(300, CoinsManager.GetCoinsAnim());
         CoinsManager.Sub(500, AirSafetyWorldLogger.AcquirableItemType.Aircraft, "A320");
+        Host.Run(0.2f);
+        CoinsManager.Add(100, AirSafetyWorldLogger.CoinSource.MyFleetSale);
+        Host.Run(3f);
+        Assert.Equal(1900, CoinsManager.VisualizedCoins);
         CoinsManager.Sub(0, AirSafetyWorldLogger.AcquirableItemType.Livery, "Free");
         CoinsManager.Add(0, AirSafetyWorldLogger.CoinSource.SafetyCoach);
-        Assert.Equal(1800, CoinsManager.Coins);
+        Assert.Equal(1900, CoinsManager.Coins);
         string log = Analytics();
         Assert.Contains("\"Source\":\"DoorNinja\",\"Amount\":300", log);
         Assert.Contains("\"Source\":\"SafetyCoach\",\"Amount\":0", log);
