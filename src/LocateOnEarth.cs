@@ -69,6 +69,10 @@ public class LocateOnEarth : MonoBehaviour
 
     void Update()
     {
+        // Without a pin there is no label to place.
+        if (codeTransform == null)
+            return;
+
         // Offsets scale with the label's own Y scale so the gap to the pin stays proportional as
         // the label is resized.
         switch (codePosition)
@@ -80,10 +84,10 @@ public class LocateOnEarth : MonoBehaviour
                 codeTransform.localPosition = -Vector3.up * 60 * codeTransform.localScale.y;
                 break;
             case Position.Left:
-                codeTransform.localPosition = Vector3.right * 120 * codeTransform.localScale.y;
+                codeTransform.localPosition = -Vector3.right * 120 * codeTransform.localScale.y;
                 break;
             case Position.Right:
-                codeTransform.localPosition = -Vector3.right * 120 * codeTransform.localScale.y;
+                codeTransform.localPosition = Vector3.right * 120 * codeTransform.localScale.y;
                 break;
 		}
 
@@ -109,11 +113,13 @@ public class LocateOnEarth : MonoBehaviour
 
     public void ShowAirportCode(bool doShow)
     {
-        codeVisibility.Hidden(!doShow);
+        if (codeVisibility != null)
+            codeVisibility.Hidden(!doShow);
     }
 
     public void SelectAirport(bool doSelect)
     {
-        codeVisibility.Selected(doSelect);
+        if (codeVisibility != null)
+            codeVisibility.Selected(doSelect);
     }
 }

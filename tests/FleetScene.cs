@@ -160,6 +160,7 @@ static class FleetScene
             var airport = Add<LocateOnEarth>(city, airports);
             (airport.tag, airport.latitude, airport.longitude, airport.pinPrefab) = ("Airport", latitude, longitude, pin);
         }
+        Add<LocateOnEarth>("LONDON", airports).tag = "Airport";
         var flight = Host.Prefab("Flight").AddComponent<FlightManager>();
         flight.airplane = Add<Resize>("Airplane", flight).transform;
         flight.airplane.GetComponent<Resize>().scaleScaler = 3f;
