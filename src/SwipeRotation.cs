@@ -45,12 +45,14 @@ public class SwipeRotation : MonoBehaviour {
             totalSwipe += swipe;
 
             totalSwipe.y = Mathf.Clamp(totalSwipe.y, -20f, 40f);
+
+            SetCameraTransform();
         }
     }
     #endregion
 
     /// <summary>
-    /// Not called from Update, so the swipe values here do not move controlledObject.
+    /// Called from Update while interaction is allowed, turning controlledObject by the swipe values.
     /// </summary>
     private void SetCameraTransform()
     {

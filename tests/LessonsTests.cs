@@ -455,6 +455,22 @@ public class LessonsTests : GameTest
     }
 
     [Fact]
+    public void AMouseDragTurnsWhatASwipeRotationControls()
+    {
+        GameObject stand = Obj("Stand", null);
+        var view = Add<SwipeRotation>("View", stand.transform);
+        view.controlledObject = view.transform;
+        stand.SetActive(true);
+        Host.Mouse(new Vector3(600f, 300f), 0, true);
+        Host.Frame();
+        Host.Mouse(new Vector3(400f, 300f));
+        Host.Run(0.5f);
+        Host.Mouse(new Vector3(400f, 300f), 0, false);
+        Host.Frame();
+        Assert.True(view.transform.forward.x > 0.2f);
+    }
+
+    [Fact]
     public void A3DSliderResetsItsHandleToWhereTheStepStarted()
     {
         GameObject root = Obj("Slider", null, typeof(Slider3D));
