@@ -450,6 +450,7 @@ public static class ASUtility
         for (int i = 0; i < baseMatrix.Length; i++)
         {
             float alpha = overMatrix[i].a;
+            float baseAlpha = baseMatrix[i].a;
             // Removes the white background from the over colour: alpha 0.5 and value 0.75 give
             // 0.5. Pixels with alpha 0 skip the colour blend, so this division is never used for
             // them.
@@ -463,7 +464,7 @@ public static class ASUtility
             }
 
             // Alpha accumulates the over alpha and is capped at 1.
-            baseMatrix[i].a = Mathf.Clamp(baseMatrix[i].a + alpha, 0f, 1f);
+            baseMatrix[i].a = Mathf.Clamp(baseAlpha + alpha, 0f, 1f);
         }
 
         baseTexture.SetPixels(0, 0, baseTexture.width, baseTexture.height, baseMatrix);
