@@ -70,7 +70,8 @@ public class ASFadeInOut : MonoBehaviour
             // Alpha uses the cosine-eased value, so fader 0.25 gives about 0.15.
             tempC.a = alphaFader.GetCosValue();
         }
-        blackImage.color = tempC;
+        if (blackImage)
+            blackImage.color = tempC;
 
     }
 

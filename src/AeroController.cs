@@ -59,6 +59,7 @@ public class AeroController : MonoBehaviour {
 		if(!SimulationManager.simulationManagerInstance.gamePaused && !SimulationManager.simulationManagerInstance.gameCompleted && Input.touchCount > 1){
 			isMoving = false;
 			shouldResetTouch = true;
+			inertiaTime = timeBeforeConsumingInertia;
 		}
 
 		if(!SimulationManager.simulationManagerInstance.gamePaused && !SimulationManager.simulationManagerInstance.gameCompleted && Input.touchCount == 1){			

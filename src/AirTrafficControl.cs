@@ -177,7 +177,7 @@ public class AirTrafficControl : MonoBehaviour
                 string destName = airports[UnityEngine.Random.Range(0, airports.Length)].name;
                 if (destName == "OKLAHOMA CITY")
                     destName = "UDINE";
-                fm.Init(demoAircrafts[UnityEngine.Random.Range(0, demoAircrafts.Length - 1)], "OKLAHOMA CITY", destName, Mathf.Clamp(percentage, 0, 1), duration, yOffset);
+                fm.Init(demoAircrafts[UnityEngine.Random.Range(0, demoAircrafts.Length)], "OKLAHOMA CITY", destName, Mathf.Clamp(percentage, 0, 1), duration, yOffset);
             }
         }
         else

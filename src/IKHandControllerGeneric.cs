@@ -33,7 +33,10 @@ public class IKHandControllerGeneric : GenericController
 	public void Activate() {
 		Activated = true;
 		
-		// Records attachedObject's pose relative to the hand; a new holder is made on every call.
+		// Records attachedObject's pose relative to the hand; a new holder replaces the previous one
+		// on every call.
+		if (prop)
+			Destroy(prop.gameObject);
 		prop = new GameObject().GetComponent<Transform>();
 		
 		prop.parent = rightHand;

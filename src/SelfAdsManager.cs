@@ -107,7 +107,8 @@ public class SelfAdsManager : MonoBehaviour {
 		// If the picture fails to load, the button keeps its current state.
 		if(!string.IsNullOrEmpty(www.error)) {
 		} else {
-			Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
+			Texture2D texture = www.texture;
+			Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 			imagePlane.sprite = sprite;
 
 			newsButton.SetActive(true);

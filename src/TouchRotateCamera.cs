@@ -292,6 +292,8 @@ public class TouchRotateCamera : MonoBehaviour
                 t -= Time.deltaTime;
                 yield return null;
             }
+            if (t < 0)
+                transform.rotation = endRot;
         }
     }
 
