@@ -71,6 +71,10 @@ public class EnterFLDoorBehavior : ElevaidBehavior {
     }
 
     public override void SafelyDestroy() {
+        // A person removed mid-exit releases the door it took.
+        if (!completed && (isRotating || completeAfterMoving)) {
+            door.free = true;
+        }
         base.SafelyDestroy();
     }
 }

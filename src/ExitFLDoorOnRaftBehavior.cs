@@ -65,7 +65,7 @@ public class ExitFLDoorOnRaftBehavior : ElevaidBehavior {
 
     public override void SafelyDestroy() {
         // A person removed mid-exit releases the door so others are not blocked forever.
-        if (!completed) {
+        if (!completed && completeAfterMoving) {
             door.free = true;
         }
         base.SafelyDestroy();

@@ -165,7 +165,7 @@ public class ExitOverwingDoorAndInflateBehavior : ElevaidBehavior
 
     /// <summary>
     /// If destroyed midway, the person is left in the post-exit state the exit had reached, and the
-    /// door is released so others can use it.
+    /// door it took is released so others can use it.
     /// </summary>
     override public void SafelyDestroy()
     {
@@ -182,7 +182,10 @@ public class ExitOverwingDoorAndInflateBehavior : ElevaidBehavior
                 }
                 myPerson.hasInflatedLiveVest = true;
             }
-            door.free = true;
+            if (isAligning || inflateAfterMoving || completeAfterMoving)
+            {
+                door.free = true;
+            }
         }
         base.SafelyDestroy();
     }

@@ -129,7 +129,7 @@ public class ExitOverwingDoorBehavior: ElevaidBehavior
     }
 
     /// <summary>
-    /// The door is released unless the exit completed. The aisle and exit bookkeeping is applied
+    /// The door is released if this person took it and the exit has not completed. The aisle and exit bookkeeping is applied
     /// only if the exit animation had already started.
     /// </summary>
     override public void SafelyDestroy()
@@ -141,7 +141,10 @@ public class ExitOverwingDoorBehavior: ElevaidBehavior
                 myPerson.currentAisles.Clear();
                 myPerson.chosenExit = target;
             }
-            door.free = true;
+            if (isAligning || completeAfterMoving)
+            {
+                door.free = true;
+            }
         }
         base.SafelyDestroy();
     }

@@ -15,6 +15,7 @@ public class InflateAndExitFLDoorOnRaftBehavior : ElevaidBehavior
 
     private Door door;
     private bool completeAfterMoving = false;
+    private bool holdsDoor = false;
     private Animator myAnimator;
     private string animationName;
 
@@ -92,6 +93,7 @@ public class InflateAndExitFLDoorOnRaftBehavior : ElevaidBehavior
             else if (door.free)
             {
                 door.free = false;
+                holdsDoor = true;
                 myAnimator.SetTrigger(animationName);
             }
         }
@@ -135,7 +137,10 @@ public class InflateAndExitFLDoorOnRaftBehavior : ElevaidBehavior
             {
                 lifeVestNeck.SetBlendShapeWeight(0, 0f);
             }
-            door.free = true;
+            if (holdsDoor)
+            {
+                door.free = true;
+            }
         }
         base.SafelyDestroy();
     }

@@ -333,6 +333,10 @@ public class MoveOnAisleBehavior : ElevaidBehavior {
 					
 					collidedStepCubes.Add(collidedObjects[i].transform);
 					
+				} else if (collidedObjects[i].transform == user) {
+					
+					hitByUser = true;
+					
 				}
 				
 			}
@@ -407,7 +411,7 @@ public class MoveOnAisleBehavior : ElevaidBehavior {
 					// destination than this person.
 					if(Utils.FloorDistance(crewmen.transform.position, currentDestination.position) < Utils.FloorDistance(transform.position, currentDestination.position))
 						return true;
-					return false;
+					continue;
 				}
 				if (crewmen.currentLeafBehavior.Name == "ManageFlowOnExit") {
 					continue;

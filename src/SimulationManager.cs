@@ -166,8 +166,8 @@ public class SimulationManager : MonoBehaviour {
 			emergencyScenario = (EmergencyScenarioType)temporaryXmlSerializer.Deserialize(temporaryStringReader);
 		}
 		
-		if (flightPhasesToSimulate == ElevaidEnums.FlightPhasesToSimulate.AfterImpact) {
-			// AfterImpact starts the clock at the first flight phase event; otherwise it starts at
+		if (flightPhasesToSimulate == ElevaidEnums.FlightPhasesToSimulate.AllPhases) {
+			// AllPhases starts the clock at the first flight phase event; AfterImpact starts it at
 			// the last one, which is also impactTime.
 			initialTime = emergencyScenario.DynamicData.SettingTracks.FlightPhaseTrack.FlightPhaseEvent[0].TimeStamp;
 		}

@@ -54,6 +54,7 @@ public class StandBackBehavior : ElevaidBehavior
 			obstacle.radius = 0.2f;
 			capsule.radius = originalCapsuleRadius;
 			completed = true;
+			return;
 		}
 
 		// Unlike BlockExit, the StandBack flag is set after the turn, and only while the person is

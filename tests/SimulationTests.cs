@@ -22,6 +22,7 @@ public class SimulationTests : GameTest
     {
         SimulationManager sim = AeroScene.Play(AeroLevelChoice.AeroGameVersion.Luggage, 4);
         GameObject window = sim.passengers[4].gameObject;
+        Assert.Equal((FlightPhaseType.Landing, true), (sim.GetCurrentFlightPhase(), sim.doors[0].openable));
         Assert.Equal("B03", sim.passengers[4].currentSeat.gameObject.name);
         Assert.True(Host.RunUntil(() => sim.gameCompleted, 60f));
 
@@ -60,6 +61,42 @@ public class SimulationTests : GameTest
     }
 
     [Fact]
+    public void APassengerTakenAwayWhileWaitingForAHeldExitLeavesItHeld()
+    {
+        SimulationManager sim = AeroScene.Play(AeroLevelChoice.AeroGameVersion.LifeVest, 4);
+        Passenger first = sim.passengers[0], last = sim.passengers[5];
+        Assert.True(Host.RunUntil(() => first.currentLeafBehavior.Name == "InflateAndExitFLDoorOnRaft" && !sim.doors[0].free, 30f));
+        last.SetTrackBehavior(new PersonBehaviorType { Name = "InflateAndExitFLDoorOnRaft", Target = "L1" });
+        Host.Frame();
+        last.SetTrackBehavior(new PersonBehaviorType { Name = "ExitPlane", Target = "R1" });
+        Assert.False(sim.doors[0].free);
+    }
+
+    [Fact]
+    public void TappingAPassengerAtTheExitLetsEveryoneStillLeave()
+    {
+        SimulationManager sim = AeroScene.Play(AeroLevelChoice.AeroGameVersion.Luggage, 4);
+        Passenger p = sim.passengers[1];
+        Assert.True(Host.RunUntil(() => p.currentLeafBehavior.Name == "EnterFLDoor" && !sim.doors[1].free, 30f));
+        p.GetComponent<AeroPassengerClick>().OnPointerClick(null);
+        Assert.True(Host.RunUntil(() => sim.passengersToEvacuate.Count == 0, 30f));
+    }
+
+    [Fact]
+    public void PassengersStopBehindThePlayerInTheAisleUntilTheyStepAside()
+    {
+        SimulationManager sim = AeroScene.Play(AeroLevelChoice.AeroGameVersion.Luggage, 4);
+        GameObject player = GameObject.Find("Player");
+        player.AddComponent<CapsuleCollider>();
+        player.transform.position = new Vector3(0f, 0f, -0.5f);
+        Host.Run(15f);
+        Assert.All(sim.passengers, p => Assert.True(p.transform.position.z < -0.9f));
+        Assert.True(sim.passengers[0].GetComponent<MoveOnAisleBehavior>().stopped);
+        player.transform.position = new Vector3(3f, 0f, -0.5f);
+        Assert.True(Host.RunUntil(() => !sim.passengers[0], 10f));
+    }
+
+    [Fact]
     public void CrewOpenTheExitsStandBackUntilOpenThenDirectTheFlow()
     {
         SimulationManager sim = AeroScene.Play(AeroLevelChoice.AeroGameVersion.Luggage, 0);
@@ -76,9 +113,10 @@ public class SimulationTests : GameTest
         Host.Run(1.5f);
         Assert.Equal(door.transform.Find("CrewPlace").position, purser.transform.position);
         Assert.True(purser.GetComponent<AudioSource>().isPlaying);
+        Assert.False(purser.GetComponent<Animator>().GetBool("StandBack"));
 
+        Assert.True(Host.RunUntil(() => other.currentLeafBehavior.Name == "ManageFlowOnExit", 3f));
         Assert.True(hatch.open);
-        Assert.Equal("ManageFlowOnExit", other.currentLeafBehavior.Name);
         Assert.NotNull(hatch.doorModel.GetComponent<Rigidbody>());
         Assert.True(hatch.doorModel.transform.position.y < 0f);
     }
