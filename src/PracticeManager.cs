@@ -73,17 +73,18 @@ public class PracticeManager : MonoBehaviour
             i = (i + 1) % practicePlaces.Length;
 
         // Skips places whose nearest door is within 0.5 along z of the previous door. With more
-        // than six places it also demands the other side of the cabin. If no place qualifies, this
-        // loop never ends.
+        // than six places it also demands the other side of the cabin. If no place qualifies, the
+        // search stops after one round, back at the place it started from.
+        int tries = 0;
         if (practicePlaces.Length <= 6)
         {
-            while (Mathf.Abs(selectedNearestDoorPosition.z - practicePlaces[i].nearestDoorPosition.z) < 0.5f)
+            while (Mathf.Abs(selectedNearestDoorPosition.z - practicePlaces[i].nearestDoorPosition.z) < 0.5f && tries++ < practicePlaces.Length)
                 i = (i + 1) % practicePlaces.Length;
         }
         else
         {
-            while (Mathf.Abs(selectedNearestDoorPosition.z - practicePlaces[i].nearestDoorPosition.z) < 0.5f 
-                || (selectedLeft && practicePlaces[i].transform.position.x > 0) || (!selectedLeft && practicePlaces[i].transform.position.x < 0))
+            while ((Mathf.Abs(selectedNearestDoorPosition.z - practicePlaces[i].nearestDoorPosition.z) < 0.5f 
+                || (selectedLeft && practicePlaces[i].transform.position.x > 0) || (!selectedLeft && practicePlaces[i].transform.position.x < 0)) && tries++ < practicePlaces.Length)
                 i = (i + 1) % practicePlaces.Length;
         }
 

@@ -330,15 +330,15 @@ public class RuleEngineAI : MonoBehaviour
                     }
                     
                     ProceduresManager.instance.Say(sentenceSpeaker,
-                                                   "LipSyncFiles/" + languageToUse.ToString() + "/" + demonstratorGender + "/" + currentAnimatedSentenceList[sentenceIndex].SentenceAnimation,
+                                                   "LipSyncFiles/" + languageToUse.ToString() + "/" + demonstratorGender + "/" + sentenceAnimationFolder + currentAnimatedSentenceList[sentenceIndex].Procedure.ToString() + "/" + currentAnimatedSentenceList[sentenceIndex].SentenceAnimation,
                                                    sentenceToSay,
                                                    currentAnimatedSentenceList[sentenceIndex].Emotion,
                                                    currentAnimatedSentenceList[sentenceIndex].Gesture,
                                                    ProceduresManager.AckRequired.Say,
                                                    -1);
                 }
-                // Demo mode only: plays random sentences with no rule evaluation. The path omits
-                // sentenceAnimationFolder and the procedure folder.
+                // Demo mode only: plays random sentences with no rule evaluation, each from its own
+                // procedure's folder.
                 yield return new WaitUntil(() => consequenceCompleted);
             }
             // This is the real AI code: analyzes rules an execute them sequentially in a match-resolve-act loop.
@@ -948,9 +948,8 @@ public class RuleEngineAI : MonoBehaviour
         }
         else if (setSentenceSpeakerConsequence != null)
         {
-            // Left incomplete here. The rule engine waits for an external ConsequenceCompleted
-            // call.
             sentenceSpeaker = setSentenceSpeakerConsequence.Speaker;
+            consequenceCompleted = true;
         }
         else if (saveTrialConsequence != null)
         {

@@ -12,6 +12,8 @@ using Xunit;
 public class LessonsTests : GameTest
 {
     bool lessonScenes = true;
+    /// <summary>The exits cabin's seats, facing forward (+z).</summary>
+    Vector3[] seatPlaces = { new Vector3(-0.5f, 1f, -2f), new Vector3(0.5f, 1f, -1.5f), new Vector3(-0.5f, 1f, 3.5f), new Vector3(0.5f, 1f, 4f) };
     SafetyTourMenuManager menu;
     Text subtitle;
     SkinnedMeshRenderer face;
@@ -154,12 +156,12 @@ public class LessonsTests : GameTest
         GameObject cabin = Obj("Cabin", null, typeof(ExitTourPlane));
         if (procedure == "Exits")
         {
-            // Doors at the front and the back of each side; seats facing forward (+z).
+            // Doors at the front and the back of each side.
             GameObject doors = Obj("Doors", cabin.transform);
             foreach (var p in new[] { new Vector3(-1.5f, 1f, -3f), new Vector3(1.5f, 1f, -3f), new Vector3(-1.5f, 1f, 5f), new Vector3(1.5f, 1f, 5f) })
                 Obj("Door", doors.transform).transform.position = p;
             GameObject seats = Obj("Seats", cabin.transform, typeof(PracticeManager));
-            foreach (var p in new[] { new Vector3(-0.5f, 1f, -2f), new Vector3(0.5f, 1f, -1.5f), new Vector3(-0.5f, 1f, 3.5f), new Vector3(0.5f, 1f, 4f) })
+            foreach (var p in seatPlaces)
                 Obj("Seat", seats.transform, typeof(PracticePlace)).transform.position = p;
             Obj("ExitChoice", canvas.transform, typeof(ExitTourUI));
         }
@@ -266,6 +268,10 @@ public class LessonsTests : GameTest
     {
         PlayerPrefs.SetInt("SafetyCoachCompletedLessons", 4);
         SocialWrapper.Authenticate();
+        // The welcome rule first sets who speaks.
+        const string look = "<Consequence xsi:type=\"LookAtUserConsequenceType\" />";
+        string rules = Resources.Load<TextAsset>("Rule Engine/RuleRepository").text;
+        Host.Register("Rule Engine/RuleRepository", new TextAsset(rules.Replace(look, "<Consequence xsi:type=\"SetSentenceSpeakerConsequenceType\"><Speaker>Demonstrator</Speaker></Consequence>" + look)));
         StartLesson("BracePosition");
         Assert.True(Says("Hello! Let us practise this safety procedure together."));
         Assert.True(Host.RunUntil(() => face.GetBlendShapeWeight(1) > 50f, 1f));
@@ -438,6 +444,17 @@ public class LessonsTests : GameTest
         Assert.True(Says("Not quite. Try that step again."));
         ExitTourUI.instance.SelectExit(left);
         Assert.True(Host.RunUntil(() => menu.retryOrContinueMenu.IsOpen, 5f));
+    }
+
+    [Fact]
+    public void AnotherExitsPracticePlaceInACabinOfOneSeatIsThatSeat()
+    {
+        seatPlaces = new[] { new Vector3(0.5f, 1f, -1.5f) };
+        StartLesson("Exits", "Airbus A320");
+        Host.Run(0.5f);
+        var again = System.Threading.Tasks.Task.Run(() => PracticeManager.instance.RandomPracticePlace(false));
+        Assert.True(again.Wait(2000));
+        Assert.Equal(seatPlaces[0], Camera.main.transform.position);
     }
 
     [Fact]
