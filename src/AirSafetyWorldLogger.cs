@@ -259,7 +259,7 @@ public class AirSafetyWorldLogger : MonoBehaviour {
 		if(fpsMeasureNum>1) {
 			sessionSO.AddField("MinFps",fpsMin);
 			sessionSO.AddField("MaxFps",fpsMax);
-			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)(totalFrameCount/(fpsMeasureNum-1))));
+			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)totalFrameCount/(fpsMeasureNum-1)));
 		}
 		else {
 			sessionSO.AddField("MinFps",-1);
@@ -384,7 +384,7 @@ public class AirSafetyWorldLogger : MonoBehaviour {
 		if(fpsMeasureNum>1) {
 			sessionSO.AddField("MinFps",fpsMin);
 			sessionSO.AddField("MaxFps",fpsMax);
-			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)(totalFrameCount/(fpsMeasureNum-1))));
+			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)totalFrameCount/(fpsMeasureNum-1)));
 		}
 		else {
 			sessionSO.AddField("MinFps",-1);
@@ -463,7 +463,7 @@ public class AirSafetyWorldLogger : MonoBehaviour {
 		if(fpsMeasureNum>1) {
 			sessionSO.AddField("MinFps",fpsMin);
 			sessionSO.AddField("MaxFps",fpsMax);
-			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)(totalFrameCount/(fpsMeasureNum-1))));
+			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)totalFrameCount/(fpsMeasureNum-1)));
 		}
 		else {
 			sessionSO.AddField("MinFps",-1);
@@ -547,7 +547,7 @@ public class AirSafetyWorldLogger : MonoBehaviour {
 		if(fpsMeasureNum>1) {
 			sessionSO.AddField("MinFps",fpsMin);
 			sessionSO.AddField("MaxFps",fpsMax);
-			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)(totalFrameCount/(fpsMeasureNum-1))));
+			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)totalFrameCount/(fpsMeasureNum-1)));
 		}
 		else {
 			sessionSO.AddField("MinFps",-1);
@@ -622,7 +622,7 @@ public class AirSafetyWorldLogger : MonoBehaviour {
 		if(fpsMeasureNum>1) {
 			sessionSO.AddField("MinFps",fpsMin);
 			sessionSO.AddField("MaxFps",fpsMax);
-			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)(totalFrameCount/(fpsMeasureNum-1))));
+			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)totalFrameCount/(fpsMeasureNum-1)));
 		}
 		else {
 			sessionSO.AddField("MinFps",-1);
@@ -701,7 +701,7 @@ public class AirSafetyWorldLogger : MonoBehaviour {
 		if(fpsMeasureNum>1) {
 			sessionSO.AddField("MinFps",fpsMin);
 			sessionSO.AddField("MaxFps",fpsMax);
-			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)(totalFrameCount/(fpsMeasureNum-1))));
+			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)totalFrameCount/(fpsMeasureNum-1)));
 		}
 		else {
 			sessionSO.AddField("MinFps",-1);
@@ -774,7 +774,7 @@ public class AirSafetyWorldLogger : MonoBehaviour {
 		if(fpsMeasureNum>1) {
 			sessionSO.AddField("MinFps",fpsMin);
 			sessionSO.AddField("MaxFps",fpsMax);
-			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)(totalFrameCount/(fpsMeasureNum-1))));
+			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)totalFrameCount/(fpsMeasureNum-1)));
 		}
 		else {
 			sessionSO.AddField("MinFps",-1);
@@ -842,7 +842,7 @@ public class AirSafetyWorldLogger : MonoBehaviour {
 		if(fpsMeasureNum>1) {
 			sessionSO.AddField("MinFps",fpsMin);
 			sessionSO.AddField("MaxFps",fpsMax);
-			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)(totalFrameCount/(fpsMeasureNum-1))));
+			sessionSO.AddField("AvgFps",Mathf.RoundToInt((float)totalFrameCount/(fpsMeasureNum-1)));
 		}
 		else {
 			sessionSO.AddField("MinFps",-1);

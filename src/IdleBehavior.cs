@@ -169,6 +169,8 @@ public class IdleBehavior : ElevaidBehavior
         myAnimator.enabled = true;
         // Restarting at 0.8 gives a short 0.2 s settle phase before culling resumes.
         timeFromStart = 0.8F;
+        startPosition = myTransform.localPosition;
+        startRotation = myTransform.localRotation;
     }
 
     override public void SafelyDestroy()

@@ -165,7 +165,7 @@ public class StepOnAisleBehavior : ElevaidBehavior {
         GameObject seatBlock = GameObject.Find("StepCube");
         // Instantiate the block that blocks other people from going on onto the aisle
         myCube = Instantiate(seatBlock, transform.position + new Vector3(directionMultiplier * 0.5f,1,0),
-            new Quaternion(0,0,0,0));
+            Quaternion.identity);
             myCube.transform.parent = seatBlock.transform.parent;
         // Change nav mesh obstacle enabled to true.
         navMeshObstacle.enabled = true;
