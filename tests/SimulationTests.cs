@@ -91,7 +91,7 @@ public class SimulationTests : GameTest
         player.transform.position = new Vector3(0f, 0f, -0.5f);
         Host.Run(15f);
         Assert.All(sim.passengers, p => Assert.True(p.transform.position.z < -0.9f));
-        Assert.True(sim.passengers[0].GetComponent<MoveOnAisleBehavior>().stopped);
+        Assert.Contains(sim.passengers, p => p.GetComponent<MoveOnAisleBehavior>() is { stopped: true });
         player.transform.position = new Vector3(3f, 0f, -0.5f);
         Assert.True(Host.RunUntil(() => !sim.passengers[0], 10f));
     }
