@@ -18,14 +18,14 @@ public class ASShowFramerate : MonoBehaviour
 
     void Start()
     {
-        timeA = (float)Time.timeSinceLevelLoad;
+        timeA = Time.timeSinceLevelLoad;
 
 
         myText = GetComponent<Text>();
     }
     void Update()
     {
-        if ((float)Time.timeSinceLevelLoad - timeA <= 1)
+        if (Time.timeSinceLevelLoad - timeA <= 1)
         {
             fps++;
         }

@@ -182,7 +182,7 @@ public class CameraPath : MonoBehaviour
 					
 					distanceSum[index].x = (float)c;
 					distanceSum[index].y = t+tStep;
-					distanceSum[index].z = Vector3.Distance(GetSplinePosition((int)c,t),GetSplinePosition((int)c,t+tStep));
+					distanceSum[index].z = Vector3.Distance(GetSplinePosition(c,t),GetSplinePosition(c,t+tStep));
 					totalDistance+=distanceSum[index].z;
 					
 					t+=tStep;
@@ -223,7 +223,7 @@ public class CameraPath : MonoBehaviour
 				
 				while(t<1.0f) {
 					
-					Debug.DrawLine(GetSplinePosition((int)c,t),GetSplinePosition((int)c,t+tStep));
+					Debug.DrawLine(GetSplinePosition(c,t),GetSplinePosition(c,t+tStep));
 					
 					t+=tStep;
 				}

@@ -72,7 +72,7 @@ public class CoinsManager : MonoBehaviour {
 			AddValue(value,enableSound);
 		}
 		// Rewards are logged even when the value is zero or less and adds nothing.
-		if((bool)AirSafetyWorldLogger.instance)
+		if(AirSafetyWorldLogger.instance)
 			AirSafetyWorldLogger.instance.SaveReceivedRewardEvent(source,value);
 	}
 	
@@ -80,7 +80,7 @@ public class CoinsManager : MonoBehaviour {
 		// Zero or negative costs neither charge nor log.
 		if(value>0){
 			AddValue(-value,enableSound);
-			if((bool)AirSafetyWorldLogger.instance)
+			if(AirSafetyWorldLogger.instance)
 				AirSafetyWorldLogger.instance.SaveMyFleetShopEvent(itemType,itemName,value);
 		}
 	}
