@@ -295,11 +295,11 @@ public static class ASUtility
         }
 
 
-        Collider obj = tras.GetComponent<Collider>();
+        Collider collider = tras.GetComponent<Collider>();
 
-        if (obj)
+        if (collider)
         {
-            obj.isTrigger = value;
+            collider.isTrigger = value;
         }
 
         foreach (Transform child in tras)

@@ -23,17 +23,17 @@ public class ChoiceBehavior : ElevaidBehavior
 				// choice is never switched part way.
 				if (BooleanCondition.Evaluate(choiceBehaviorType.Choice[i].BooleanCondition, GetComponent<Person>(), target))
 				{
-					string tmpTarget = choiceBehaviorType.Choice [i].SubBehavior.Target;
+					string choiceTarget = choiceBehaviorType.Choice [i].SubBehavior.Target;
 					// The literal "ParentTarget" passes on this behavior's own target to the
 					// chosen sub-behavior.
-					if (tmpTarget == "ParentTarget")
-						tmpTarget = target;
+					if (choiceTarget == "ParentTarget")
+						choiceTarget = target;
 
 					// A name that AddElevaidBehavior does not know returns null, so subBehavior
 					// stays null and the choices are evaluated again on the next frame.
 					subBehavior = BehaviorManager.behaviorManagerInstance.AddElevaidBehavior (
 						gameObject, choiceBehaviorType.Choice [i].SubBehavior.Name,
-						tmpTarget, choiceBehaviorType.Choice [i].SubBehavior.BooleanCondition,
+						choiceTarget, choiceBehaviorType.Choice [i].SubBehavior.BooleanCondition,
 						choiceBehaviorType.Choice [i].SubBehavior.HealthCondition);
 					GetComponent<Person> ().currentLeafBehavior = choiceBehaviorType.Choice [i].SubBehavior;
 					return;

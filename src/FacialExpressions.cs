@@ -149,9 +149,9 @@ public class FacialExpressions : MonoBehaviour
 		
 		// none=0 becomes -1 and drives nothing; up=1 and down=2 index talkWrinkles 0 and 1, so the
 		// array needs at least that many entries.
-		int a2 = (int)talkWrinklesDirection - 1;
-		if(a2 != -1)
-			skinnedMesh.SetBlendShapeWeight(talkWrinkles[a2].blendShapeNum, e * 100 * 1.6f * wrinklesRange);  
+		int talkWrinkleIndex = (int)talkWrinklesDirection - 1;
+		if(talkWrinkleIndex != -1)
+			skinnedMesh.SetBlendShapeWeight(talkWrinkles[talkWrinkleIndex].blendShapeNum, e * 100 * 1.6f * wrinklesRange);  
 		
 	}
 	

@@ -69,10 +69,10 @@ public class HesitateAtExitBehavior : ElevaidBehavior
             animator.SetBool("HesitatingAtExit", true);
         }
 
-        float angle2 = Vector3.Angle(user.transform.forward, transform.position - user.transform.position);
+        float angleFromUserView = Vector3.Angle(user.transform.forward, transform.position - user.transform.position);
         // Turns to face the user when within 1.2 on the floor and inside a 30 degree cone of the
         // user's view.
-        if (distanceFromUser < 1.2f && angle2 < 30)
+        if (distanceFromUser < 1.2f && angleFromUserView < 30)
         {
             myPerson.lookAtUser = true;
         }
