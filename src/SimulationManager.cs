@@ -461,12 +461,12 @@ public class SimulationManager : MonoBehaviour {
 				speedBefore = currentSpeed * 1000 /* m */ / 3600 /* s */;
 				// The first interval is partial: it runs from the current time to the next event
 				// and starts from the interpolated speed.
-				timeSpan = (float)emergencyScenario.DynamicData.SettingTracks.SpeedTrack.SpeedEvent[i].TimeStamp.Subtract((DateTime)currentTime).TotalSeconds;
+				timeSpan = (float)emergencyScenario.DynamicData.SettingTracks.SpeedTrack.SpeedEvent[i].TimeStamp.Subtract(currentTime).TotalSeconds;
 			}
 			// Otherwise, take plain speed event time values.
 			else {
 				speedBefore = (float)emergencyScenario.DynamicData.SettingTracks.SpeedTrack.SpeedEvent[i - 1].Speed * 1000 /* m */ / 3600 /* s */;
-				timeSpan = (float)emergencyScenario.DynamicData.SettingTracks.SpeedTrack.SpeedEvent[i].TimeStamp.Subtract((DateTime)emergencyScenario.DynamicData.SettingTracks.SpeedTrack.SpeedEvent[i - 1].TimeStamp).TotalSeconds;
+				timeSpan = (float)emergencyScenario.DynamicData.SettingTracks.SpeedTrack.SpeedEvent[i].TimeStamp.Subtract(emergencyScenario.DynamicData.SettingTracks.SpeedTrack.SpeedEvent[i - 1].TimeStamp).TotalSeconds;
 			}
 			
 			speedAfter = (float)emergencyScenario.DynamicData.SettingTracks.SpeedTrack.SpeedEvent[i].Speed * 1000 /* m */ / 3600 /* s */;
@@ -482,7 +482,7 @@ public class SimulationManager : MonoBehaviour {
 		// reaches landedPosition at impact; after impact it stays landed.
 		if(currentTime.CompareTo(impactTime) <= 0) {
 			// Position interpolation:  there is only water animation (left for right).
-			terrainAttachedObjectsPosition = new Vector3(landedPosition.x, 0, landedPosition.z - (float)distanceTravelled);
+			terrainAttachedObjectsPosition = new Vector3(landedPosition.x, 0, landedPosition.z - distanceTravelled);
 		}
 		else {
 			terrainAttachedObjectsPosition = landedPosition;
