@@ -159,11 +159,9 @@ public class TouchRotateCamera : MonoBehaviour
             Vector2 prevTouchZeroPos = touchZero.position - touchZero.deltaPosition;
             Vector2 prevTouchOnePos = touchOne.position - touchOne.deltaPosition;
 
-            Vector3 oldScreenDistance = touchZero.position - touchOne.position;
-            Vector3 newScreenDistance = prevTouchZeroPos - prevTouchOnePos;
-            // The names are swapped: the first vector is the current spacing and the second the
-            // previous one.
-            swosh = SignedAngle(oldScreenDistance, newScreenDistance, Vector3.forward);
+            Vector3 newScreenDistance = touchZero.position - touchOne.position;
+            Vector3 oldScreenDistance = prevTouchZeroPos - prevTouchOnePos;
+            swosh = SignedAngle(newScreenDistance, oldScreenDistance, Vector3.forward);
             swoshSmooth = Mathf.Lerp(swoshSmooth, -swosh * swoshSpeed, Time.deltaTime * 15);
             // Twists around the axis from the selected aircraft to the flight parent.
             transform.RotateAround(transform.position, -AirTrafficControl.instance.GetSelectedAircraftPosition() + flightParent.position, swoshSmooth);
