@@ -194,11 +194,11 @@ public class RuleEngineAI : MonoBehaviour
         }
 
         // Get the lists of the rule repository
-        TextAsset asset2 = (TextAsset)Resources.Load("Rule Engine/" + ruleRepositoryPath);
-        XmlSerializer deserializer2 = new XmlSerializer(typeof(SafetyTourRuleRepositoryType));
-        using (StringReader reader = new StringReader(asset2.text))
+        TextAsset ruleRepositoryAsset = (TextAsset)Resources.Load("Rule Engine/" + ruleRepositoryPath);
+        XmlSerializer ruleRepositoryDeserializer = new XmlSerializer(typeof(SafetyTourRuleRepositoryType));
+        using (StringReader reader = new StringReader(ruleRepositoryAsset.text))
         {
-            ruleRepository = (SafetyTourRuleRepositoryType)deserializer2.Deserialize(reader);
+            ruleRepository = (SafetyTourRuleRepositoryType)ruleRepositoryDeserializer.Deserialize(reader);
         }
 
         strategyAttivationExpectedFrequencies = new float[System.Enum.GetNames(typeof(StrategyType)).Length][];

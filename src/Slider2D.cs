@@ -82,13 +82,13 @@ public class Slider2D : GenericSlider
 
 	//Get the nearest point's rotation
 	Quaternion MidRotation(Vector3 pos) {
-		Transform tmpPoint = points[0];
+		Transform nearestPoint = points[0];
 		for(int a=1; a<points.Length; a++) {
-			if(Vector3.Distance(points[a].position, pos) < Vector3.Distance(tmpPoint.position, pos)) tmpPoint = points[a];
+			if(Vector3.Distance(points[a].position, pos) < Vector3.Distance(nearestPoint.position, pos)) nearestPoint = points[a];
 		}
 		// Gives the rotation of the nearest point, blended toward the handle rotation until the
 		// distance reaches minDistance.
-		return Quaternion.Lerp(tmpPoint.rotation, handle.rotation, Mathf.InverseLerp(0, minDistance, Vector3.Distance(pos, tmpPoint.position)));
+		return Quaternion.Lerp(nearestPoint.rotation, handle.rotation, Mathf.InverseLerp(0, minDistance, Vector3.Distance(pos, nearestPoint.position)));
     }
 
 	//MidPoint for rotation purpose

@@ -162,11 +162,11 @@ public class StepOnAisleBehavior : ElevaidBehavior {
         // Claim this aisle so no one else goes through it. 
         person.LockNearbyAisle();
 
-        GameObject seatBlock = GameObject.Find("StepCube");
+        GameObject stepCube = GameObject.Find("StepCube");
         // Instantiate the block that blocks other people from going on onto the aisle
-        myCube = Instantiate(seatBlock, transform.position + new Vector3(directionMultiplier * 0.5f,1,0),
+        myCube = Instantiate(stepCube, transform.position + new Vector3(directionMultiplier * 0.5f,1,0),
             Quaternion.identity);
-            myCube.transform.parent = seatBlock.transform.parent;
+            myCube.transform.parent = stepCube.transform.parent;
         // Change nav mesh obstacle enabled to true.
         navMeshObstacle.enabled = true;
         // Whether moving backward or not could have an effect on the animation, too. 
