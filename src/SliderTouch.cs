@@ -43,11 +43,11 @@ public class SliderTouch : GenericSlider {
 
 	public void StopInteraction() {
 		// Changes the layer of this object, not a handle.
-		base.gameObject.layer = LayerMask.NameToLayer("Hided");
+		gameObject.layer = LayerMask.NameToLayer("Hided");
 	}
 	
 	public void StartInteraction() {
-		base.gameObject.layer = LayerMask.NameToLayer("Handler");
+		gameObject.layer = LayerMask.NameToLayer("Handler");
 		alpha = 0;
 	}
 	
