@@ -77,8 +77,7 @@ public class StandUpBehavior : ElevaidBehavior
                 }
                 if (myCharacter is Passenger)
                 {
-                    // Passengers are reset to their parent's origin; the shown code does not
-                    // settle whether that parent is the seat.
+                    // Passengers are reset to their parent's origin.
                     transform.localPosition = Vector3.zero;
                     transform.localRotation = Quaternion.identity;
                 }
