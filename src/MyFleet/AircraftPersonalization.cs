@@ -112,7 +112,7 @@ namespace MyFleet
 
 		void Awake() {
 			// The clips are static, so they load once and every aircraft shares them.
-			if(!(bool)cruiseClip) {
+			if(!cruiseClip) {
 				cruiseClip=Resources.Load<AudioClip>("Aircraft/Cruise");
 				taxiClip=Resources.Load<AudioClip>("Aircraft/Taxi");
 				standingClip=Resources.Load<AudioClip>("Aircraft/Standing");

@@ -87,7 +87,7 @@ namespace MyFleet
 
 		}
 		void OnEnable(){
-			if((bool)FleetManager.instance)
+			if(FleetManager.instance)
 				SetStatus(FleetManager.instance.AircraftOwned(aircraftId));
 		}
 		

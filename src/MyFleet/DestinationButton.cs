@@ -66,7 +66,7 @@ namespace MyFleet
         public static string TimeToString(int time, bool showSeconds = true)
         {
             int hours = time / 3600;
-            int minutes = (int)((time - hours * 3600) / 60);
+            int minutes = (time - hours * 3600) / 60;
             int seconds = time - hours * 3600 - minutes * 60;
 
             return (hours > 0 ? hours + "h " : string.Empty) + (minutes > 0 || hours > 0 ? minutes.ToString().PadLeft(2, '0') + "m " : string.Empty) + (showSeconds == true ? seconds.ToString().PadLeft(2, '0') + "s" : string.Empty);
