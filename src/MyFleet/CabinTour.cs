@@ -25,7 +25,7 @@ namespace MyFleet
 
 		void FixedUpdate () {
 			if(MyFleetMenuManager.menuTypeTime!=null)
-				MyFleetMenuManager.menuTypeTime[3]+=Time.fixedDeltaTime;
+				MyFleetMenuManager.menuTypeTime[(int)MyFleetMenu.MenuType.SecondsInTour]+=Time.fixedDeltaTime;
 		}
 
 		void Start () {

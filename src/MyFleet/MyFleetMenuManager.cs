@@ -77,7 +77,7 @@ namespace MyFleet
             {
                 // Indices 0 to 3 are Customize, Travel, Specs and SecondsInTour, the per-aircraft
                 // menus.
-                AirSafetyWorldLogger.instance.StopMyFleetAircraftSession(InteractionManager.ActiveAircraft.AircraftDefinition.fullName, (int)menuTypeTime[0], (int)menuTypeTime[1], (int)menuTypeTime[2], (int)menuTypeTime[3], true, true);
+                AirSafetyWorldLogger.instance.StopMyFleetAircraftSession(InteractionManager.ActiveAircraft.AircraftDefinition.fullName, (int)menuTypeTime[(int)MyFleetMenu.MenuType.Customize], (int)menuTypeTime[(int)MyFleetMenu.MenuType.Travel], (int)menuTypeTime[(int)MyFleetMenu.MenuType.Specs], (int)menuTypeTime[(int)MyFleetMenu.MenuType.SecondsInTour], true, true);
 
                 ResetTypeTime();
 
