@@ -80,8 +80,8 @@ namespace MyFleet
 		/// </summary>
 		private void OfflineInit(){
 			allRendererList.Clear ();
-			var temp = GetComponentsInChildren<Renderer> ();
-			foreach (var r in temp) {
+			var renderers = GetComponentsInChildren<Renderer> ();
+			foreach (var r in renderers) {
 				// A renderer with no shared material would throw here.
 				if (r.sharedMaterial.name == "Generic_Fuselage")
 					allRendererList.Add (r);
