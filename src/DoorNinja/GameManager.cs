@@ -428,11 +428,11 @@ namespace DoorNinja
         {
             lastDoor++;
 
-            GameObject temp =  null;
+            GameObject oldDoor =  null;
 
             if(instancedDoors[lastDoor%instancedDoors.Length] != null)
             {
-                temp = instancedDoors[lastDoor%instancedDoors.Length].gameObject;
+                oldDoor = instancedDoors[lastDoor%instancedDoors.Length].gameObject;
                 instancedDoors[lastDoor%instancedDoors.Length] = null;
             }
 
@@ -455,8 +455,8 @@ namespace DoorNinja
             //1s for the challenging methods to disappear
             yield return new WaitForSeconds(1f);
 
-            if(temp != null)
-                Destroy(temp);                
+            if(oldDoor != null)
+                Destroy(oldDoor);                
         }
 
         private void InstantiateNewTutorialDoor()
