@@ -83,7 +83,7 @@ namespace LuggageEscape
 
             // UpdateScore's return value picks the sound: when it is 1 or more, the bonus cue
             // plays.
-            int lastLife = ScoreManager.instance.UpdateScore(100, 0, false);
+            int milestones = ScoreManager.instance.UpdateScore(100, 0, false);
             
             DropIt(luggage, runaway);
 
@@ -105,7 +105,7 @@ namespace LuggageEscape
                 if (Random.Range(0f, 1f) > 0.5f) comps.thirdPersonController.DoWheel();
                 else comps.thirdPersonController.DoMoonwalk();
             }
-            else if(lastLife >= 1)
+            else if(milestones >= 1)
             {
                 LE_ManageAudio.instance.PlayAudioBonus();
             }
