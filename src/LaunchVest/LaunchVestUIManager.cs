@@ -66,9 +66,9 @@ namespace LaunchVest
             objectCount.text = string.Empty + c;
         }
 
-        public void ShowObjCountIncrement(string i)
+        public void ShowObjCountIncrement(string increment)
         {
-            objectCountIncr.text = i;
+            objectCountIncr.text = increment;
             objectCountIncr.GetComponent<Animator>().SetTrigger("Increment");
         }
 
