@@ -35,25 +35,25 @@ namespace Terminal
             selectedAgent = PlayerPrefs.GetInt("GenderSelected", 0);
         }
 
-        public void SetAgent(int num)
+        public void SetAgent(int agentIndex)
         {
             if (!isEnabled)
                 return;
 
-            if (selectedAgent != num)
+            if (selectedAgent != agentIndex)
             {
                 // The Ok animation plays at most once per second, so fast clicks do not retrigger
                 // it.
                 if (lastSetted + 1f < Time.time)
                 {
-                    agents[num].Animate("Ok");
+                    agents[agentIndex].Animate("Ok");
                 }
                 lastSetted = Time.time;
                 selectionCircleAnimator.SetTrigger("Select");
             }
 
-            selectedAgent = num;
-            // num must be a valid index into agents; any other value throws.
+            selectedAgent = agentIndex;
+            // agentIndex must be a valid index into agents; any other value throws.
             selectionCircle.position = agents[selectedAgent].centerPoint.position;
 
             MainMenuManager.instance.SetGender(selectedAgent == 0);
